@@ -1,0 +1,24 @@
+using System;
+
+namespace Data {
+    [Serializable]
+    public class Main {
+        public string panel;
+        public string panelChild;
+        public string scene;
+        public int hourBonus;
+        /// <summary>
+        /// The comment says this is the bet multiplier, and it is stored as an int.
+        /// </summary>
+        public int betRatio;//下注倍率
+    }
+
+    [Serializable]
+    public class MarginEffect {
+        public string stand;
+        public string roll;
+        public string little;
+        public string big;
+        public string special;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Receives messages for names registered through IController.RegisterViewCommand.
+/// </summary>
+public interface IView {
+    void OnMessage(IMessage message);
+}

@@ -1,0 +1,19 @@
+using Data;
+
+namespace Slots
+{
+    public class AnalyseDoNothing : AnalyseBase
+    {
+        public AnalyseDoNothing()
+        {
+        }
+
+        /// <summary>
+        /// Returns the record unchanged and does not call the base analysis.
+        /// </summary>
+        public Record Analyse(Record record, SlotMachine slot)
+        {
+            return record;
+        }
+    }
+}

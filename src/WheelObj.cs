@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Tag component marking a wheel; it holds no behaviour of its own.
+/// </summary>
+public class WheelObj : MonoBehaviour {
+    /// <summary>
+    /// Set in the Inspector; defaults to 0, and nothing here keeps it unique.
+    /// </summary>
+    public int index;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
