@@ -24,7 +24,7 @@ public class LuaFramework_AppConstWrap
 		L.RegConstant("DebugAds", 0);
 		L.RegConstant("ExampleMode", 1);
 		L.RegConstant("isDebugUI", 0);
-		L.RegConstant("UpdateMode", 0);
+		L.RegConstant("UpdateMode", 1);
 		L.RegConstant("AutoWrapMode", 1);
 		L.RegConstant("UsePbc", 1);
 		L.RegConstant("UseLpeg", 1);
@@ -32,7 +32,7 @@ public class LuaFramework_AppConstWrap
 		L.RegConstant("UseCJson", 1);
 		L.RegConstant("UseSproto", 1);
 		L.RegConstant("LuaEncode", 0);
-		L.RegConstant("LuaBundleMode", 0);
+		L.RegConstant("LuaBundleMode", 1);
 		L.RegConstant("LuaByteMode", 0);
 		// A null setter makes the entry read-only from Lua. Each read calls the getter again, so a
 		// script always sees the current C# value rather than a copy taken at registration.

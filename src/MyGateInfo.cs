@@ -291,7 +291,7 @@ public class MyGateInfo
 
     public long GetCurBet()
     {
-		Gate gate = DataManager.Instance.GetSection();
+		Section gate = DataManager.Instance.GetSection();
 		if (mCurBetIndex < gate.bets.Count)
 		{
 			return gate.bets[mCurBetIndex];

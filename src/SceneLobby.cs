@@ -1,9 +1,7 @@
 using UnityEngine;
 using LuaFramework;
 using LuaFramework.Manager;
-using Debugger;
 using AssetBundles;
-using Slots.SoundManage;
 
 public class SceneLobby : MonoBehaviour {
 

@@ -97,6 +97,7 @@ public class UIDialog : MonoBehaviour
     {
         NONE,
         OK,
-        Cancal_OK
+        Cancal_OK,
+        CLOSE = NONE
     }
 }

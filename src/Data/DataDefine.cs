@@ -23,6 +23,7 @@ namespace Data
     public enum SymbolType
     {
         NONE,
+        NORMAL = NONE,
         WILD,          //万能
         WILDRESPIN,    //万能Respin
         WILDBONUS,
@@ -79,12 +80,16 @@ namespace Data
         DISH,
         WHEEL,
         SELFROLL,
+        PICK,
+        LOWEST = PICK,
+        Multiple = PICK,
     }
     #region Match
 
     public enum ValueType
     {
         BET,
+        BASE = BET,
         RESPIN,
         BONUS,
     }

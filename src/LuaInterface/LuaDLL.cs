@@ -1,6 +1,5 @@
 using System;
 using System.Reflection.Emit;
-using AOT;
 
 #if UNITY_5_3_OR_NEWER
 using UnityEngine;

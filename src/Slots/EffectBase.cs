@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using LuaFramework.GameBase;
-using DG.Tweening;
 
 namespace Slots{
 	/// <summary>

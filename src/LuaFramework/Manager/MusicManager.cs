@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LuaInterface;
 using UnityEngine;
-using Debugger = LuaInterface.Debugger;
 using AssetBundles;
 
 namespace LuaFramework.Manager

@@ -1,13 +1,10 @@
-using LuaFramework.ThridPart;
 using System;
 using UnityEngine;
 using System.IO;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 using LuaInterface;
-using LuaFramework.API;
 using AssetBundles;
 
 namespace LuaFramework.Manager

@@ -1,0 +1,60 @@
+using LuaInterface;
+using UnityEngine;
+
+namespace LuaFramework
+{
+    /// <summary>
+    /// Owns the Lua state: InitStart opens it and binds the C# classes that scripts read
+    /// (LuaFramework.AppConst).
+    /// </summary>
+    public class LuaManager : MonoBehaviour
+    {
+        private LuaState lua;
+
+        public LuaState State
+        {
+            get { return lua; }
+        }
+
+        public void InitStart()
+        {
+            if (lua != null)
+            {
+                return;
+            }
+            lua = new LuaState();
+            lua.Start();
+            lua.BeginModule(null);
+            lua.BeginModule("LuaFramework");
+            LuaFramework_AppConstWrap.Register(lua);
+            lua.EndModule();
+            lua.EndModule();
+        }
+
+        /// <summary>
+        /// Calls a Lua function by its dotted name; null when it does not exist.
+        /// </summary>
+        public object[] CallFunction(string funcName, params object[] args)
+        {
+            if (lua == null)
+            {
+                return null;
+            }
+            LuaFunction func = lua.GetFunction(funcName);
+            if (func == null)
+            {
+                return null;
+            }
+            return func.Call(args);
+        }
+
+        void OnDestroy()
+        {
+            if (lua != null)
+            {
+                lua.Dispose();
+                lua = null;
+            }
+        }
+    }
+}

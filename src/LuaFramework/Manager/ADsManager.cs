@@ -1,0 +1,6 @@
+namespace LuaFramework.Manager
+{
+    public class ADsManager : AppView
+    {
+    }
+}

@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using Data;
+using UnityEngine;
+
+namespace LuaFramework.Manager
+{
+    /// <summary>
+    /// The game's config tables, read from pkg_config as JSON, and the section being played.
+    /// </summary>
+    public class DataManager : AppView
+    {
+        public static DataManager Instance = null;
+
+        private Main mMain;
+        private Levels mLevels;
+        private AllVipItem mVip;
+        private AllGate mGate;
+        private AllStoreItem mStore;
+        private PigInfo mPig;
+        private SignInfo mSign;
+        private SliderInfo mSlider;
+        private DailyMissionInfo mDailyMission;
+        private FacebookBox mFacebookBox;
+        private Effect mEffect;
+        private Data.Tournament mTournament;
+        private Section mSection;
+
+        /// <summary>
+        /// The idx of the gate being played.
+        /// </summary>
+        public int CurGateID { get; set; }
+
+        void Awake()
+        {
+            Instance = this;
+        }
+
+        /// <summary>
+        /// Reads every table of pkg_config; runs before the player is loaded.
+        /// </summary>
+        public void InitConfig()
+        {
+            mMain = Load<Main>(AppConst.CONFIG_NAME.CONFIG_MAIN);
+            mLevels = Load<Levels>(AppConst.CONFIG_NAME.CONFIG_LEVEL);
+            mVip = Load<AllVipItem>(AppConst.CONFIG_NAME.CONFIG_VIP);
+            mGate = Load<AllGate>(AppConst.CONFIG_NAME.CONFIG_GATE);
+            mStore = Load<AllStoreItem>(AppConst.CONFIG_NAME.CONFIG_STORE);
+            mPig = Load<PigInfo>(AppConst.CONFIG_NAME.CONFIG_PIG);
+            mSign = Load<SignInfo>(AppConst.CONFIG_NAME.CONFIG_SIGN);
+            mSlider = Load<SliderInfo>(AppConst.CONFIG_NAME.CONFIG_SLIDER);
+            mDailyMission = Load<DailyMissionInfo>(AppConst.CONFIG_NAME.CONFIG_DAILY_MISSION);
+            mFacebookBox = Load<FacebookBox>(AppConst.CONFIG_NAME.CONFIG_FACEBOOK_BOX);
+            mEffect = Load<Effect>(AppConst.CONFIG_NAME.CONFIG_EFFECT);
+            mTournament = Load<Data.Tournament>(AppConst.CONFIG_NAME.CONFIG_TOURNAMENT);
+        }
+
+        T Load<T>(string configName)
+        {
+            return JsonUtility.FromJson<T>(ResMgr.LoadConfig(AppConst.RES_PKG_CONFIG, configName));
+        }
+
+        public Gate[] GateArray
+        {
+            get { return mGate.allGate.ToArray(); }
+        }
+
+        public List<StoreItem> StoreItemArray
+        {
+            get { return mStore.allStoreItem; }
+        }
+
+        /// <summary>
+        /// The VIP level's row; null past the top level.
+        /// </summary>
+        public VipItem GetVipItem(int level)
+        {
+            return mVip.allVipItem.Find(item => item.level == level);
+        }
+
+        /// <summary>
+        /// The experience that completes the level; the top level's past the end of the table.
+        /// </summary>
+        public long GetExpByLevel(int level)
+        {
+            Level row = mLevels.level.Find(item => item.idx == level);
+            return row != null ? row.exp : mLevels.level[mLevels.level.Count - 1].exp;
+        }
+
+        public int GetHourBonus()
+        {
+            return mMain.hourBonus;
+        }
+
+        public PigInfo GetPigInfo()
+        {
+            return mPig;
+        }
+
+        public SignInfo GetSignInfo()
+        {
+            return mSign;
+        }
+
+        public SliderInfo GetSliderInfo()
+        {
+            return mSlider;
+        }
+
+        public DailyMissionInfo GetDailyMissionInfo()
+        {
+            return mDailyMission;
+        }
+
+        public FacebookBox GetFacebookBox()
+        {
+            return mFacebookBox;
+        }
+
+        public Effect GetEffect()
+        {
+            return mEffect;
+        }
+
+        public List<BetLevel> GetBetLevels()
+        {
+            return mTournament.betLevels;
+        }
+
+        public Section GetSection()
+        {
+            return mSection;
+        }
+
+        public Symbol GetSymbolByID(int id)
+        {
+            return mSection.symbols.Find(symbol => symbol.id == id);
+        }
+
+        public Wheel GetWheelByIndex(int index)
+        {
+            return mSection.wheels.wheelList[index];
+        }
+
+        public List<float> GetRollTime()
+        {
+            return mSection.rollTime;
+        }
+
+        /// <summary>
+        /// One of the section's reel sounds, chosen at random for each spin.
+        /// </summary>
+        public string GetRunWheelMusic()
+        {
+            return mSection.runWheelMusic[Random.Range(0, mSection.runWheelMusic.Count)];
+        }
+    }
+}

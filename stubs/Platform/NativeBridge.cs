@@ -1,0 +1,28 @@
+// Stand-in for the game's native platform plug-in (the Android/iOS side behind ApiManager). It
+// answers as a plain stand-in: the installed app's version code is a setting, and an alert is kept
+// and written to the host's output instead of showing a native dialog.
+using System;
+using System.Collections.Generic;
+
+public static class NativeBridge
+{
+    /// <summary>The installed app's version code.</summary>
+    public static int VersionCode = 1;
+
+    /// <summary>The alerts shown so far (the NewVersionNotice JSON the game sent), oldest first.</summary>
+    public static readonly List<string> Alerts = new List<string>();
+
+    /// <summary>Where an alert is written; the host's standard output unless it sets another.</summary>
+    public static Action<string> AlertSink = json => Console.WriteLine("[native alert] " + json);
+
+    public static int GetVersionCode()
+    {
+        return VersionCode;
+    }
+
+    public static void Alert(string json)
+    {
+        Alerts.Add(json);
+        AlertSink(json);
+    }
+}

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using System.IO;
+using LuaFramework;
+using UnityEngine;
+using LuaFramework.Manager;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
+using Xunit;
+
+public class StartTests
+{
+    static string DataPath(string data)
+    {
+        return Path.Combine(data, AppConst.AppName);
+    }
+
+    [Fact]
+    public void FirstStartExtractsLoadsConfigAndPlayerStartsLuaAndEntersLobby()
+    {
+        string data = GameRun.NewData();
+        var titles = new List<string>();
+        GameRun.Start(data, titles);
+
+        GameObject panel = Object.FindObjectOfType<UIUpdate>().gameObject;
+        Assert.NotNull(panel);
+        Assert.True(GameRun.RunToLobby(), string.Join("\n", GameRun.Log));
+
+        Assert.Empty(NativeBridge.Alerts);
+        Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { "Extracting", "Extracting:1/1", "Loading Config", "Loading Config" }, titles.ToArray());
+        Assert.Equal(File.ReadAllText(Path.Combine(GameRun.Root, "StreamingAssets", "pkg_config")), File.ReadAllText(Path.Combine(DataPath(data), "pkg_config")));
+        Assert.True(panel.activeInHierarchy);
+        Assert.True(panel.GetComponent<UIUpdate>()._slider.value > 0f);
+
+        Assert.Equal(1000, DataManager.Instance.GetHourBonus());
+        Assert.Equal(15000, PlayerInfoManager.Instance.PlayerInfo.Gold);
+        Assert.Contains("\"_gold\":15000", File.ReadAllText(Util.PlayerDataPath));
+
+        LuaManager lua = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
+        lua.State.DoString("Probe = {} function Probe.read() return LuaFramework.AppConst.AppName, LuaFramework.AppConst.UpdateMode end");
+        object[] read = Util.CallMethod("Probe", "read");
+        Assert.Equal("Vagas", read[0]);
+        Assert.Equal(1.0, System.Convert.ToDouble(read[1]));
+    }
+
+    [Fact]
+    public void SecondStartSkipsExtractionAndKeepsTheSavedPlayer()
+    {
+        string data = GameRun.NewData();
+        GameRun.Start(data);
+        Assert.True(GameRun.RunToLobby());
+        PlayerInfoManager.Instance.PlayerInfo.AddGold(500);
+        string udid = PlayerInfoManager.Instance.PlayerInfo.Udid;
+        PlayerInfoManager.Instance.SaveData();
+
+        var titles = new List<string>();
+        GameRun.Start(data, titles);
+        Assert.True(GameRun.RunToLobby());
+
+        Assert.DoesNotContain("Extracting", titles);
+        Assert.Equal(15500, PlayerInfoManager.Instance.PlayerInfo.Gold);
+        Assert.Equal(udid, PlayerInfoManager.Instance.PlayerInfo.Udid);
+    }
+
+    [Fact]
+    public void NewerPackagedConfigIsExtractedAgain()
+    {
+        string data = GameRun.NewData();
+        GameRun.Start(data);
+        Assert.True(GameRun.RunToLobby());
+        string local = Path.Combine(DataPath(data), "section.version");
+        File.WriteAllText(local, File.ReadAllText(local).Replace("\"ConfigVersion\":1", "\"ConfigVersion\":0"));
+        File.WriteAllText(Path.Combine(DataPath(data), "pkg_config"), "stale");
+
+        var titles = new List<string>();
+        GameRun.Start(data, titles);
+        Assert.True(GameRun.RunToLobby());
+
+        Assert.Contains("Extracting", titles);
+        Assert.Equal(1000, DataManager.Instance.GetHourBonus());
+    }
+
+    [Fact]
+    public void UnreachableServerIsRetriedAndEndsAtTheConnectAlert()
+    {
+        GameRun.SetServerUp(false);
+        try
+        {
+            GameRun.Start(GameRun.NewData());
+            Assert.True(GameRun.RunToLobby());
+        }
+        finally
+        {
+            GameRun.SetServerUp(true);
+        }
+
+        Assert.Single(NativeBridge.Alerts);
+        NewVersionNotice notice = JsonUtility.FromJson<NewVersionNotice>(NativeBridge.Alerts[0]);
+        Assert.Equal(2, notice.Type);
+        Assert.StartsWith("Can not connect to the server", notice.Show);
+        Assert.Equal(6, GameRun.Log.FindAll(l => l.StartsWith("Warning: Load failed")).Count);
+        Assert.Equal("Start", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ServerNeedingANewerAppShowsTheStoreAlert()
+    {
+        string original = File.ReadAllText(GameRun.ServerVersionFile);
+        File.WriteAllText(GameRun.ServerVersionFile, original.Replace("\"MiniCode\":1", "\"MiniCode\":2"));
+        try
+        {
+            GameRun.Start(GameRun.NewData());
+            Assert.True(GameRun.RunToLobby());
+        }
+        finally
+        {
+            File.WriteAllText(GameRun.ServerVersionFile, original);
+        }
+
+        NewVersionNotice notice = JsonUtility.FromJson<NewVersionNotice>(NativeBridge.Alerts[0]);
+        Assert.Equal(1, notice.Type);
+        Assert.Equal("market://details?id=com.example.slots", notice.Content);
+        Assert.Equal("Start", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ThreadManagerDownloadsAnUpdateAndReportsOnTheMainThread()
+    {
+        string data = GameRun.NewData();
+        GameRun.Start(data);
+        Assert.True(GameRun.RunToLobby());
+        string target = Path.Combine(data, "downloaded");
+        var ev = new ThreadEvent();
+        ev.Key = ConstEvent.UpdateDownload;
+        ev.evParams.Add(GameRun.Server.ProxyUrl + "/SlotNewRes/RealFunSlots/Android/section.version");
+        ev.evParams.Add(target);
+        NotiData done = null;
+        int thread = 0;
+        AppFacade.Instance.GetManager<ThreadManager>(ManagerName.Thread).AddEvent(ev, d => { done = d; thread = System.Environment.CurrentManagedThreadId; });
+
+        Assert.True(Engine.RunUntil(() => done != null, 30f));
+        Assert.Equal(ConstEvent.UpdateDownload, done.evName);
+        Assert.Equal(target, done.evParam);
+        Assert.Equal(System.Environment.CurrentManagedThreadId, thread);
+        Assert.Equal(File.ReadAllText(GameRun.ServerVersionFile), File.ReadAllText(target));
+    }
+}
