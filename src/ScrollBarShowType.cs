@@ -4,6 +4,7 @@
 public enum ScrollBarShowType
 {
 	NotDisplay = 0,
+	Hide = NotDisplay,
 	Display = 1,
 	WhenDragging = 2,
 }

@@ -104,7 +104,7 @@ namespace LuaFramework
             int total = 0;
             foreach (int w in weights)
             {
-                total += Math.Max(w, 0);
+                total += w;
             }
             if (total <= 0)
             {
@@ -113,7 +113,7 @@ namespace LuaFramework
             int roll = UnityEngine.Random.Range(0, total);
             for (int i = 0; i < weights.Count; i++)
             {
-                roll -= Math.Max(weights[i], 0);
+                roll -= weights[i];
                 if (roll < 0)
                 {
                     return i;
@@ -146,10 +146,6 @@ namespace LuaFramework
         /// </summary>
         public static void AddClick(GameObject go, Action<GameObject, object> func, object param)
         {
-            if (go == null || func == null)
-            {
-                return;
-            }
             UIEventListener.Get(go).onClick = (GameObject g) => func(g, param);
         }
 

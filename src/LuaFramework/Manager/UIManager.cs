@@ -76,7 +76,7 @@ namespace LuaFramework.Manager
                 mUINodeDict[uiName].CloseUI();
             }
         }
-        public void Close(string name, bool value)
+        public void Close(string name, bool value = false)
         {
             if (mUINodeDict == null)
             {
@@ -178,7 +178,7 @@ namespace LuaFramework.Manager
             }
         }
 
-        public void ShowUIOld(string uiName, UIDepthType depthType, bool isAnimation, Action<UINode> callback = null, bool isPreload = false)
+        public void ShowUIOld(string uiName, UIDepthType depthType, bool isAnimation = false, Action<UINode> callback = null, bool isPreload = false)
         {
         }
 
