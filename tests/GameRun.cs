@@ -68,14 +68,14 @@ public static class GameRun
     /// Clears the previous run and loads the start scene with the given data folder; the titles the
     /// loading screen showed are collected in titles.
     /// </summary>
-    public static void Start(string data, List<string> titles = null)
+    public static void Start(string data, List<string> titles = null, string streamingAssets = null)
     {
         Engine.Reset();
         typeof(AppFacade).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         NativeBridge.Alerts.Clear();
         Log.Clear();
         Application.dataPath = Root;
-        Application.streamingAssetsPath = Path.Combine(Root, "StreamingAssets");
+        Application.streamingAssetsPath = streamingAssets ?? Path.Combine(Root, "StreamingAssets");
         Application.persistentDataPath = data;
         if (titles != null)
         {

@@ -80,6 +80,17 @@ public class StartTests
     }
 
     [Fact]
+    public void MissingPackagedContentStopsTheStartBeforeAnyManager()
+    {
+        GameRun.Start(GameRun.NewData(), null, GameRun.NewData());
+        Engine.Run(1f);
+
+        Assert.Null(AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource));
+        Assert.Null(Object.FindObjectOfType<UIUpdate>());
+        Assert.Contains(GameRun.Log, l => l.StartsWith("Error: Packaged content is missing"));
+    }
+
+    [Fact]
     public void UnreachableServerIsRetriedAndEndsAtTheConnectAlert()
     {
         GameRun.SetServerUp(false);
