@@ -82,7 +82,7 @@ public static class Program
         Engine.Step();
 
         string line;
-        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null)
         {
             string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;

@@ -3,11 +3,10 @@
 /// </summary>
 public class Message : IMessage
 {
-    public Message(string name, object body = null, string type = null)
+    public Message(string name, object body = null)
     {
         Name = name;
         Body = body;
-        Type = type;
     }
 
     public string Name { get; private set; }

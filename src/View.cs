@@ -12,13 +12,11 @@ public class View : MonoBehaviour, IView
 
     protected void RegisterMessage(IView view, List<string> messages)
     {
-        if (messages == null || messages.Count == 0) return;
         AppFacade.Instance.Controller.RegisterViewCommand(view, messages.ToArray());
     }
 
     protected void RemoveMessage(IView view, List<string> messages)
     {
-        if (messages == null || messages.Count == 0) return;
         AppFacade.Instance.Controller.RemoveViewCommand(view, messages.ToArray());
     }
 }

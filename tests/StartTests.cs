@@ -20,7 +20,7 @@ public class StartTests
         var titles = new List<string>();
         GameRun.Start(data, titles);
 
-        GameObject panel = Object.FindObjectOfType<UIUpdate>().gameObject;
+        GameObject panel = Object.FindObjectsOfType<UIUpdate>()[0].gameObject;
         Assert.NotNull(panel);
         Assert.True(GameRun.RunToLobby(), string.Join("\n", GameRun.Log));
 
@@ -36,7 +36,8 @@ public class StartTests
         Assert.Contains("\"_gold\":15000", File.ReadAllText(Util.PlayerDataPath));
 
         LuaManager lua = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
-        lua.State.DoString("Probe = {} function Probe.read() return LuaFramework.AppConst.AppName, LuaFramework.AppConst.UpdateMode end");
+        var state = (LuaInterface.LuaState)typeof(LuaManager).GetField("lua", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lua);
+        state.DoString("Probe = {} function Probe.read() return LuaFramework.AppConst.AppName, LuaFramework.AppConst.UpdateMode end");
         object[] read = Util.CallMethod("Probe", "read");
         Assert.Equal("Vagas", read[0]);
         Assert.Equal(1.0, System.Convert.ToDouble(read[1]));
@@ -86,7 +87,7 @@ public class StartTests
         Engine.Run(1f);
 
         Assert.Null(AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource));
-        Assert.Null(Object.FindObjectOfType<UIUpdate>());
+        Assert.Empty(Object.FindObjectsOfType<UIUpdate>());
         Assert.Contains(GameRun.Log, l => l.StartsWith("Error: Packaged content is missing"));
     }
 

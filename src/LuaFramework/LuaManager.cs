@@ -11,11 +11,6 @@ namespace LuaFramework
     {
         private LuaState lua;
 
-        public LuaState State
-        {
-            get { return lua; }
-        }
-
         public void InitStart()
         {
             if (lua != null)

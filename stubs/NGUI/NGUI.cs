@@ -17,12 +17,6 @@ public class UIWidget : MonoBehaviour
 
     /// <summary>The draw call the widget is batched into; none, since nothing is drawn.</summary>
     public UIDrawCall drawCall;
-
-    public float alpha
-    {
-        get { return color.a; }
-        set { color.a = value; }
-    }
 }
 
 public class UIDrawCall : MonoBehaviour
@@ -50,7 +44,6 @@ public class UIPanel : MonoBehaviour
     int mDepth;
     int mSortingOrder;
 
-    public float alpha = 1f;
     public int startingRenderQueue = 3000;
 
     /// <summary>Raised with the new queue when the panel's render queue changes.</summary>
@@ -80,7 +73,6 @@ public class EventDelegate
     public delegate void Callback();
 
     readonly Callback mCallback;
-    public bool oneShot;
 
     public EventDelegate(Callback call)
     {
@@ -92,39 +84,20 @@ public class EventDelegate
         if (mCallback != null) mCallback();
     }
 
+    /// <summary>Adds the callback unless the list holds it already.</summary>
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        return Add(list, callback, false);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
     {
         EventDelegate found = list.Find(d => d.mCallback == callback);
         if (found != null) return found;
-        var del = new EventDelegate(callback) { oneShot = oneShot };
+        var del = new EventDelegate(callback);
         list.Add(del);
         return del;
     }
 
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        Add(list, callback);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        return list.RemoveAll(d => d.mCallback == callback) > 0;
-    }
-
-    /// <summary>Calls each entry in order; one-shot entries are removed.</summary>
+    /// <summary>Calls each entry in order.</summary>
     public static void Execute(List<EventDelegate> list)
     {
-        foreach (EventDelegate d in list.ToArray())
-        {
-            if (d.oneShot) list.Remove(d);
-            d.Execute();
-        }
+        foreach (EventDelegate d in list.ToArray()) d.Execute();
     }
 }
 
@@ -137,11 +110,8 @@ public abstract class UITweener : MonoBehaviour
     public enum Style
     {
         Once,
-        Loop,
         PingPong,
     }
-
-    public static UITweener current;
 
     public Style style = Style.Once;
     public float duration = 1f;
@@ -152,11 +122,6 @@ public abstract class UITweener : MonoBehaviour
     float mStartTime;
     float mFactor;
     int mDirection = 1;
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-    }
 
     void Start()
     {
@@ -172,8 +137,7 @@ public abstract class UITweener : MonoBehaviour
         }
         if (Time.time < mStartTime) return;
         mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
-        if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+        if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
         {
             mFactor = Mathf.Clamp01(mFactor);
             mDirection = -mDirection;
@@ -183,9 +147,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             OnUpdate(mFactor, true);
             enabled = false;
-            current = this;
             EventDelegate.Execute(onFinished);
-            current = null;
             return;
         }
         OnUpdate(mFactor, false);

@@ -1,6 +1,6 @@
 // Stand-in for the game's native platform plug-in (the Android/iOS side behind ApiManager). It
 // answers as a plain stand-in: the installed app's version code is a setting, and an alert is kept
-// and written to the host's output instead of showing a native dialog.
+// and written to standard output instead of showing a native dialog.
 using System;
 using System.Collections.Generic;
 
@@ -12,9 +12,6 @@ public static class NativeBridge
     /// <summary>The alerts shown so far (the NewVersionNotice JSON the game sent), oldest first.</summary>
     public static readonly List<string> Alerts = new List<string>();
 
-    /// <summary>Where an alert is written; the host's standard output unless it sets another.</summary>
-    public static Action<string> AlertSink = json => Console.WriteLine("[native alert] " + json);
-
     public static int GetVersionCode()
     {
         return VersionCode;
@@ -23,6 +20,6 @@ public static class NativeBridge
     public static void Alert(string json)
     {
         Alerts.Add(json);
-        AlertSink(json);
+        Console.WriteLine("[native alert] " + json);
     }
 }

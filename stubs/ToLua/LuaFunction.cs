@@ -6,7 +6,7 @@ using NativeLua = KeraLua.Lua;
 
 namespace LuaInterface
 {
-    public class LuaFunction : IDisposable
+    public class LuaFunction
     {
         readonly LuaState state;
         int reference;
@@ -91,16 +91,6 @@ namespace LuaInterface
             }
 
             beginTop = -1;
-        }
-
-        public void Dispose()
-        {
-            if (reference != 0 && state.lua != null)
-            {
-                state.lua.Unref(LuaRegistry.Index, reference);
-            }
-
-            reference = 0;
         }
 
         NativeLua Lua()

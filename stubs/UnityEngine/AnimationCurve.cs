@@ -10,15 +10,6 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
         public int tangentMode;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-            tangentMode = 0;
-        }
     }
 
     public class AnimationCurve

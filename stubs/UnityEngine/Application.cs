@@ -10,21 +10,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2,
     }
 
     public static class Application
@@ -33,38 +21,11 @@ namespace UnityEngine
         public static string streamingAssetsPath = Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets");
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-persistent");
         public static RuntimePlatform platform = RuntimePlatform.Android;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
-
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-        }
-
-        public static bool isEditor
-        {
-            get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; }
-        }
-
-        /// <summary>Set by Quit; the host ends its loop when it sees it.</summary>
-        public static bool quitRequested;
-
-        public static void Quit()
-        {
-            quitRequested = true;
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("OpenURL: " + url);
-        }
     }
 
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4,
@@ -80,11 +41,6 @@ namespace UnityEngine
             Sink(LogType.Log, message == null ? "Null" : message.ToString());
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Sink(LogType.Warning, message == null ? "Null" : message.ToString());
@@ -93,11 +49,6 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Sink(LogType.Error, message == null ? "Null" : message.ToString());
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
@@ -131,34 +82,6 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, object value)
-        {
-            Values[key] = value;
-            Save();
-        }
-
-        public static void Save()
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             object v;
@@ -167,29 +90,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            Set(key, value);
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && (v is double || v is float) ? Convert.ToSingle(v) : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, (double)value);
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Set(key, value);
+            Values[key] = value;
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
         }
     }
 

@@ -108,8 +108,6 @@ namespace UnityEngine
 
         public Shader shader;
         public int renderQueue = 2000;
-        public Texture mainTexture;
-        public Color color = Color.white;
 
         public Material(Shader shader)
         {
@@ -120,8 +118,6 @@ namespace UnityEngine
         {
             shader = source.shader;
             renderQueue = source.renderQueue;
-            mainTexture = source.mainTexture;
-            color = source.color;
             name = source.name;
             foreach (KeyValuePair<string, object> pair in source.mValues) mValues[pair.Key] = pair.Value;
         }
@@ -129,18 +125,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { mValues[name] = value; }
         public void SetColor(string name, Color value) { mValues[name] = value; }
         public void SetTexture(string name, Texture value) { mValues[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            object v;
-            return mValues.TryGetValue(name, out v) && v is float f ? f : 0f;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            object v;
-            return mValues.TryGetValue(name, out v) ? v as Texture : null;
-        }
     }
 
     public class AudioClip : Object
@@ -164,14 +148,12 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return mShared.Length > 0 ? mShared[0] : null; }
-            set { mShared = new[] { value }; mInstanced = false; }
         }
 
         /// <summary>The first access gives this renderer its own copies of the materials.</summary>
         public Material material
         {
             get { return materials.Length > 0 ? materials[0] : null; }
-            set { sharedMaterial = value; mInstanced = true; }
         }
 
         public Material[] materials
@@ -185,7 +167,6 @@ namespace UnityEngine
                 }
                 return mShared;
             }
-            set { mShared = value; mInstanced = true; }
         }
     }
 
@@ -195,7 +176,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 1f;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public float depth;
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -229,7 +209,6 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1f;
         public float spatialBlend;
-        public bool mute;
 
         public bool isPlaying
         {

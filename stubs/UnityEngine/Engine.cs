@@ -52,13 +52,6 @@ namespace UnityEngine
         {
             get { return mDone; }
         }
-
-        public float progress
-        {
-            get { return mDone ? 1f : 0f; }
-        }
-
-        public bool allowSceneActivation = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -385,11 +378,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string name)
         {
             sInvokes.RemoveAll(i => i.Owner == (object)owner && (name == null || i.Name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return sInvokes.Exists(i => i.Owner == (object)owner && i.Name == name);
         }
 
         // ---- destruction ------------------------------------------------------------------------

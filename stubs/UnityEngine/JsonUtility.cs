@@ -71,11 +71,6 @@ namespace UnityEngine
             return obj == null ? string.Empty : JsonConvert.SerializeObject(obj, sSettings);
         }
 
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return obj == null ? string.Empty : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, sSettings);
-        }
-
         public static T FromJson<T>(string json)
         {
             return (T)FromJson(json, typeof(T));
@@ -85,11 +80,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             return JsonConvert.DeserializeObject(json, type, sSettings);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonConvert.PopulateObject(json, objectToOverwrite, sSettings);
         }
     }
 }

@@ -82,11 +82,6 @@ namespace UnityEngine
             Interlocked.Decrement(ref sPending);
         }
 
-        public string url
-        {
-            get { return mUrl; }
-        }
-
         public bool isDone
         {
             get { return mDone; }

@@ -7,12 +7,10 @@ namespace LuaFramework.Manager
     /// </summary>
     public class TimerInfo
     {
-        public string className;
         public object target;
 
         public TimerInfo(string className, object target)
         {
-            this.className = className;
             this.target = target;
         }
     }
