@@ -1,6 +1,5 @@
 using LuaFramework;
 using LuaFramework.Manager;
-using PureMVC.Patterns;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using AssetBundles;
 using Data;
 using LuaFramework;
 using LuaFramework.Manager;
-using PureMVC.Interfaces;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,12 +3,9 @@ using UnityEngine;
 
 using AssetBundles;
 using LuaFramework;
-using Debugger;
 using LuaFramework.Manager;
 using Slots;
-using UnityEngine.UI;
 using DG.Tweening;
-using Slots.SoundManage;
 using Data;
 
 public class ScenePlay : MonoBehaviour

@@ -115,6 +115,19 @@ namespace AssetBundles
             return new AssetBundleLoadAssetOperation(bundle.LoadAssetAsync(assetName, type));
         }
 
+        /// <summary>
+        /// Loads the bundle; ContainAB tells when it is there.
+        /// </summary>
+        public void LoadAB(string abName)
+        {
+            GetBundle(abName);
+        }
+
+        public bool ContainAB(string abName)
+        {
+            return mLoaded.ContainsKey(abName);
+        }
+
         public void LuaLoadAB(List<string> abNames, LuaFunction finishDel)
         {
             foreach (string abName in abNames)

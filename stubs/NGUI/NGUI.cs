@@ -6,10 +6,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>The root of a UI hierarchy.</summary>
-public class UIRoot : MonoBehaviour { }
+public class UIRoot : MonoBehaviour
+{
+    public int activeHeight = 720;
+}
 
 public class UIWidget : MonoBehaviour
 {
+    public delegate void OnRenderCallback(Material mat);
+
     public int depth;
     public Color color = Color.white;
     public int width = 100;
@@ -17,6 +22,20 @@ public class UIWidget : MonoBehaviour
 
     /// <summary>The draw call the widget is batched into; none, since nothing is drawn.</summary>
     public UIDrawCall drawCall;
+
+    /// <summary>Called with the widget's material each frame it would be drawn.</summary>
+    public OnRenderCallback onRender;
+    readonly Material mMaterial = new Material((Shader)null);
+
+    void LateUpdate()
+    {
+        if (onRender != null) onRender(mMaterial);
+    }
+}
+
+public class UITexture : UIWidget
+{
+    public Texture mainTexture;
 }
 
 public class UIDrawCall : MonoBehaviour
@@ -32,6 +51,7 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
     public string spriteName = string.Empty;
+    public float fillAmount = 1f;
 }
 
 public class UISlider : UIWidget
@@ -45,6 +65,9 @@ public class UIPanel : MonoBehaviour
     int mSortingOrder;
 
     public int startingRenderQueue = 3000;
+    /// <summary>The clipped area: centre x, centre y, width, height.</summary>
+    public Vector4 clipRange;
+    public Vector2 clipOffset;
 
     /// <summary>Raised with the new queue when the panel's render queue changes.</summary>
     public event Action<int> OnQueueChanged;
@@ -77,6 +100,13 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         mCallback = call;
+    }
+
+    /// <summary>Calls the target's method of that name.</summary>
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        System.Reflection.MethodInfo m = Engine.FindMethod(target.GetType(), methodName);
+        mCallback = () => Engine.Call(target, m, null);
     }
 
     public void Execute()
@@ -175,6 +205,11 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
+    public void AddOnFinished(EventDelegate.Callback del)
+    {
+        EventDelegate.Add(onFinished, del);
+    }
+
     public void ResetToBeginning()
     {
         mBegun = false;
@@ -221,16 +256,37 @@ public class TweenRotation : UITweener
     }
 }
 
-/// <summary>Receives the OnClick that the host (or NGUI's camera) sends to its object.</summary>
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        foreach (UIWidget w in GetComponents<UIWidget>()) w.color.a = from * (1f - factor) + to * factor;
+    }
+}
+
+/// <summary>
+/// Receives the OnClick and OnPress that the host (or NGUI's camera) sends to its object; a disabled
+/// UIButton has no collider, so it gets none.
+/// </summary>
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
 
     public VoidDelegate onClick;
+    public BoolDelegate onPress;
 
     void OnClick()
     {
-        if (onClick != null) onClick(gameObject);
+        if (onClick != null && UIButton.Receives(gameObject)) onClick(gameObject);
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (onPress != null && UIButton.Receives(gameObject)) onPress(gameObject, isPressed);
     }
 
     public static UIEventListener Get(GameObject go)
@@ -238,5 +294,212 @@ public class UIEventListener : MonoBehaviour
         UIEventListener listener = go.GetComponent<UIEventListener>();
         if (listener == null) listener = go.AddComponent<UIEventListener>();
         return listener;
+    }
+}
+
+
+/// <summary>Calls its lists on the press, release, drag-out and click sent to its object.</summary>
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+    public List<EventDelegate> onDragOut = new List<EventDelegate>();
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    void OnPress(bool pressed)
+    {
+        EventDelegate.Execute(pressed ? onPress : onRelease);
+    }
+
+    void OnClick()
+    {
+        EventDelegate.Execute(onClick);
+    }
+}
+
+public class UIButtonColor : MonoBehaviour
+{
+    public enum State
+    {
+        Normal,
+        Hover,
+        Pressed,
+        Disabled,
+    }
+
+    public State state = State.Normal;
+
+    public void SetState(State newState, bool instant)
+    {
+        state = newState;
+    }
+}
+
+/// <summary>A button: its sprite follows its state; disabled, it receives no clicks.</summary>
+public class UIButton : UIButtonColor
+{
+    public string normalSprite = string.Empty;
+    public string pressedSprite = string.Empty;
+    bool mEnabled = true;
+
+    public bool isEnabled
+    {
+        get { return mEnabled; }
+        set
+        {
+            mEnabled = value;
+            SetState(value ? State.Normal : State.Disabled, true);
+        }
+    }
+
+    internal static bool Receives(GameObject go)
+    {
+        UIButton button = go.GetComponent<UIButton>();
+        return button == null || button.mEnabled;
+    }
+}
+
+public static class NGUITools
+{
+    public static void SetActive(GameObject go, bool state)
+    {
+        if (go != null) go.SetActive(state);
+    }
+}
+
+public class UIScrollBar : MonoBehaviour
+{
+    public float value;
+}
+
+/// <summary>A scroll view: the panel that its content moves in.</summary>
+public class UIScrollView : MonoBehaviour
+{
+    public enum Movement
+    {
+        Horizontal,
+        Vertical,
+        Unrestricted,
+        Custom,
+    }
+
+    public enum ShowCondition
+    {
+        Always,
+        OnlyIfNeeded,
+        WhenDragging,
+    }
+
+    public Movement movement = Movement.Horizontal;
+    public ShowCondition showScrollBars = ShowCondition.OnlyIfNeeded;
+    public bool disableDragIfFits;
+
+    /// <summary>Moves the content back to its start.</summary>
+    public void ResetPosition(bool toEnd)
+    {
+        MoveTo(Vector3.zero);
+    }
+
+    public void SetDragAmount(float x, float y, bool updateScrollbars)
+    {
+        MoveTo(Vector3.zero);
+    }
+
+    /// <summary>Places the content so that local point p of the view sits at the clip centre.</summary>
+    internal void MoveTo(Vector3 p)
+    {
+        UIPanel panel = GetComponent<UIPanel>();
+        transform.localPosition = -p;
+        if (panel != null) panel.clipOffset = new Vector2(p.x, p.y);
+    }
+}
+
+public class UIDragScrollView : MonoBehaviour
+{
+    public UIScrollView scrollView;
+}
+
+/// <summary>
+/// Lays out its active children in a grid, in child order, each cell the size of the child's
+/// largest widget; columns 0 puts them all in one row.
+/// </summary>
+public class UITable : MonoBehaviour
+{
+    public delegate void OnReposition();
+
+    public int columns;
+    public Vector2 padding = Vector2.zero;
+    public bool repositionNow;
+    public OnReposition onReposition;
+
+    void LateUpdate()
+    {
+        if (repositionNow) Reposition();
+    }
+
+    public void Reposition()
+    {
+        repositionNow = false;
+        float x = 0f;
+        float y = 0f;
+        float rowHeight = 0f;
+        int column = 0;
+        foreach (Transform child in transform)
+        {
+            if (!child.gameObject.activeSelf) continue;
+            Vector2 size = Size(child);
+            child.localPosition = new Vector3(x + padding.x, y - padding.y, child.localPosition.z);
+            x += size.x + padding.x * 2f;
+            rowHeight = Mathf.Max(rowHeight, size.y + padding.y * 2f);
+            if (columns > 0 && ++column >= columns)
+            {
+                column = 0;
+                x = 0f;
+                y -= rowHeight;
+                rowHeight = 0f;
+            }
+        }
+        if (onReposition != null) onReposition();
+    }
+
+    static Vector2 Size(Transform t)
+    {
+        Vector2 size = Vector2.zero;
+        foreach (UIWidget w in t.GetComponentsInChildren<UIWidget>(true))
+        {
+            size.x = Mathf.Max(size.x, w.width);
+            size.y = Mathf.Max(size.y, w.height);
+        }
+        return size;
+    }
+}
+
+/// <summary>Moves its scroll view so that a child of its object sits at the centre, and tells onCenter.</summary>
+public class UICenterOnChild : MonoBehaviour
+{
+    public delegate void OnCenterCallback(GameObject centeredObject);
+
+    public OnCenterCallback onCenter;
+    public GameObject centeredObject;
+
+    /// <summary>Centres on the first active child.</summary>
+    public void Recenter(bool immediate)
+    {
+        foreach (Transform child in transform)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                CenterOn(child);
+                return;
+            }
+        }
+    }
+
+    public void CenterOn(Transform target)
+    {
+        UIScrollView view = GetComponentInParent<UIScrollView>();
+        if (view != null) view.MoveTo(view.transform.InverseTransformPoint(target.position));
+        centeredObject = target.gameObject;
+        if (onCenter != null) onCenter(centeredObject);
     }
 }

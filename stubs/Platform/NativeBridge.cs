@@ -22,4 +22,18 @@ public static class NativeBridge
         Alerts.Add(json);
         Console.WriteLine("[native alert] " + json);
     }
+
+    public static void FacebookLogin() { }
+
+    public static void FacebookShare() { }
+
+    public static void FacebookUser(string facebookId) { }
+
+    public static void FacebookImage(string facebookId) { }
+
+    public static void PayInApp(string buyKey) { }
+
+    public static void StoreEval() { }
+
+    public static void SentEmail(string address, string subject, string content) { }
 }

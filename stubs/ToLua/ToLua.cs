@@ -307,3 +307,4 @@ namespace LuaInterface
         }
     }
 }
+namespace LuaInterface { public class LuaByteBufferAttribute : System.Attribute { } }

@@ -55,6 +55,13 @@ namespace UnityEngine
             this.height = height;
         }
 
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+
+        /// <summary>Reads from RenderTexture.active, which holds no pixels: the texture stays blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
+
+        public void Apply() { }
+
         /// <summary>A blank (transparent) PNG of the texture's size.</summary>
         public byte[] EncodeToPNG()
         {
@@ -100,6 +107,28 @@ namespace UnityEngine
             }
             WriteInt(s, (int)~crc);
         }
+    }
+
+    public enum TextureFormat
+    {
+        RGB24 = 3,
+    }
+
+    /// <summary>A render target; cameras render nothing into it.</summary>
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active;
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
     }
 
     public class Material : Object
@@ -172,10 +201,19 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    public class BoxCollider : Component
+    {
+        public Vector3 size = Vector3.one;
+    }
+
     public class Camera : Behaviour
     {
         public float orthographicSize = 1f;
         public Rect rect = new Rect(0, 0, 1, 1);
+        public RenderTexture targetTexture;
+
+        /// <summary>Renders nothing: there is no renderer.</summary>
+        public void Render() { }
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main

@@ -49,6 +49,17 @@ namespace UnityEngine
             return mGameObject.GetComponentInChildren<T>();
         }
 
+        /// <summary>The first T on this object or one of its parents.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T found = t.gameObject.GetComponent<T>();
+                if (found != null) return found;
+            }
+            return default(T);
+        }
+
         public T[] GetComponentsInChildren<T>()
         {
             return mGameObject.GetComponentsInChildren<T>(false);

@@ -93,6 +93,8 @@ namespace UnityEngine
         static int sSuspended;
         internal static bool BuildingAsset;
         internal static Action BeforeFrame;
+        /// <summary>Runs after Update each frame: the tween libraries advance here.</summary>
+        internal static event Action AfterUpdate;
 
         class InvokeEntry
         {
@@ -453,6 +455,7 @@ namespace UnityEngine
             }
             Broadcast("FixedUpdate");
             Broadcast("Update");
+            AfterUpdate?.Invoke();
             foreach (Coroutine c in sCoroutines.ToArray())
             {
                 if (Ready(c)) Advance(c);
@@ -472,6 +475,8 @@ namespace UnityEngine
             }
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
+            GUI.EndFrame();
+            Input.EndFrame();
             foreach (Coroutine c in sCoroutines.ToArray())
             {
                 if (c.EndOfFrame && !c.Done) Advance(c);

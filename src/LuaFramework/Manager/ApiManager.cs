@@ -20,5 +20,52 @@ namespace LuaFramework.Manager
         {
             NativeBridge.Alert(json);
         }
+
+        public void FacebookLogin()
+        {
+            NativeBridge.FacebookLogin();
+        }
+
+        public void FacebookShare()
+        {
+            NativeBridge.FacebookShare();
+        }
+
+        /// <summary>
+        /// Asks for a Facebook user's profile.
+        /// </summary>
+        public void FacebookUser(string facebookId)
+        {
+            NativeBridge.FacebookUser(facebookId);
+        }
+
+        /// <summary>
+        /// Asks for a Facebook user's picture.
+        /// </summary>
+        public void FacebookImage(string facebookId)
+        {
+            NativeBridge.FacebookImage(facebookId);
+        }
+
+        /// <summary>
+        /// Starts the store's purchase of the product; the answer comes later.
+        /// </summary>
+        public void PayInApp(string buyKey)
+        {
+            NativeBridge.PayInApp(buyKey);
+        }
+
+        /// <summary>
+        /// Opens the app's page in the store for a rating.
+        /// </summary>
+        public void StoreEval()
+        {
+            NativeBridge.StoreEval();
+        }
+
+        public void SentEmail(string address, string subject, string content)
+        {
+            NativeBridge.SentEmail(address, subject, content);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Data;
+using Tournament.Protocol;
 using UnityEngine;
 
 namespace LuaFramework.Manager
@@ -24,6 +25,7 @@ namespace LuaFramework.Manager
         private Effect mEffect;
         private Data.Tournament mTournament;
         private Section mSection;
+        private List<MailInfo> mMailInfos = new List<MailInfo>();
 
         /// <summary>
         /// The idx of the gate being played.
@@ -64,6 +66,16 @@ namespace LuaFramework.Manager
             get { return mGate.allGate.ToArray(); }
         }
 
+        public VipItem[] VipItemArray
+        {
+            get { return mVip.allVipItem.ToArray(); }
+        }
+
+        public int GetVipCount()
+        {
+            return mVip.allVipItem.Count;
+        }
+
         public List<StoreItem> StoreItemArray
         {
             get { return mStore.allStoreItem; }
@@ -84,6 +96,74 @@ namespace LuaFramework.Manager
         {
             Level row = mLevels.level.Find(item => item.idx == level);
             return row != null ? row.exp : mLevels.level[mLevels.level.Count - 1].exp;
+        }
+
+        /// <summary>
+        /// The level's row; the top level's past the end of the table.
+        /// </summary>
+        public Level GetLevelByIdx(int idx)
+        {
+            Level row = mLevels.level.Find(item => item.idx == idx);
+            return row ?? mLevels.level[mLevels.level.Count - 1];
+        }
+
+        /// <summary>
+        /// The highest index of the section's bets that the player's level allows (its maxBet);
+        /// 0 when even the first is above it.
+        /// </summary>
+        public int GetMaxBetInex()
+        {
+            long maxBet = GetLevelByIdx(PlayerInfoManager.Instance.PlayerInfo.Level).maxBet;
+            int index = 0;
+            for (int i = 0; i < mSection.bets.Count; i++)
+            {
+                if (mSection.bets[i] <= maxBet)
+                {
+                    index = i;
+                }
+            }
+            return index;
+        }
+
+        /// <summary>
+        /// Brings the current bet down to the nearest one the level allows.
+        /// </summary>
+        public void CalculateNearBet()
+        {
+            MyGateInfo gateInfo = PlayerInfoManager.Instance.PlayerInfo._gateInfo;
+            if (gateInfo.CurBetIndex > GetMaxBetInex())
+            {
+                gateInfo.CurBetIndex = GetMaxBetInex();
+            }
+        }
+
+        public List<RankReward> GetRankReward()
+        {
+            return mTournament.rank;
+        }
+
+        /// <summary>
+        /// The share of the pool that the place wins; 0 outside the paid places.
+        /// </summary>
+        public float GetRatioByRank(int rank)
+        {
+            RankReward reward = mTournament.rank.Find(item => rank >= item.beginRank && rank <= item.endRank);
+            return reward != null ? reward.ratio : 0f;
+        }
+
+        public List<MailInfo> GetMailInfos()
+        {
+            return mMailInfos;
+        }
+
+        public MailInfo GetMailInfoByIndex(int index)
+        {
+            return mMailInfos[index];
+        }
+
+        public void RemoveMailInfo(MailInfo mailInfo)
+        {
+            mMailInfos.Remove(mailInfo);
         }
 
         public int GetHourBonus()
@@ -129,6 +209,40 @@ namespace LuaFramework.Manager
         public Section GetSection()
         {
             return mSection;
+        }
+
+        /// <summary>
+        /// Reads the current gate's section config from its bundle.
+        /// </summary>
+        public void InitSection(string abName)
+        {
+            Gate gate = System.Array.Find(GateArray, item => item.idx == CurGateID);
+            mSection = JsonUtility.FromJson<Section>(ResMgr.LoadSectionConfig(abName, gate.res.section));
+        }
+
+        public float GetSpinGapTime()
+        {
+            return mSection.spinGapTime;
+        }
+
+        public float GetRespinTime()
+        {
+            return mSection.respinTime;
+        }
+
+        /// <summary>
+        /// The section's bonus prizes by their angle on the wheel.
+        /// </summary>
+        public List<Bonus> GetSortBonusList()
+        {
+            List<Bonus> list = new List<Bonus>(mSection.bonus);
+            list.Sort((a, b) => a.angel.CompareTo(b.angel));
+            return list;
+        }
+
+        public int GetBonusSize()
+        {
+            return mSection.bonus.Count;
         }
 
         public Symbol GetSymbolByID(int id)
