@@ -136,14 +136,17 @@ public static class Program
         return go;
     }
 
-    /// <summary>What the renderer would show: each active object with its label texts, sprite names and bars.</summary>
+    /// <summary>
+    /// What the renderer would show: each active object under a camera's root (the GUI root, a
+    /// machine's scene) with its label texts, sprite names and bars.
+    /// </summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
         sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            if (t.parent == null) Print(t, 0, sb);
+            if (t.parent == null && t.GetComponentsInChildren<Camera>().Length > 0) Print(t, 0, sb);
         }
         foreach (string alert in NativeBridge.Alerts) sb.AppendLine("alert: " + alert);
         return sb.ToString();

@@ -592,6 +592,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
         }
         yield return base.StartCoroutine(request);
         GameObject tempObj = UnityEngine.Object.Instantiate<GameObject>(request.GetAsset<GameObject>());
+        tempObj.transform.parent = this._ui.mPanelOnGold.transform;
         tempObj.transform.localScale = Vector3.one;
         tempObj.transform.localPosition = Vector3.zero;
         tempObj.transform.localEulerAngles = Vector3.zero;
@@ -601,10 +602,12 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
         {
             sc = tempObj.AddComponent<EffectGoldCollectManager>();
         }
+        sc.Init(this._ui.mGoldStartPos, this._ui.mGoldEndPos, this._ui.mPanelOnGold, null);
         sc.Show();
         // Resetting the flag lets the next ShowGoldHitEffect add the hourly bonus once.
         this.mIsFirstGoldHit = false;
         yield return new WaitForSeconds(sc.GetPlayTime());
+        this.ShowGoldHitEffect();
         // Waits two more seconds after the effect's play time before destroying it.
         yield return new WaitForSeconds(2f);
         UnityEngine.Object.Destroy(tempObj);
@@ -634,8 +637,8 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
     }
 
     /// <summary>
-    /// Not called from the code here. The first hit after a collect adds the hourly bonus coins and
-    /// sends the gold message; later hits only play the effect.
+    /// Runs when the collected coins arrive. The first hit after a collect adds the hourly bonus
+    /// coins and sends the gold message; later hits only play the effect.
     /// </summary>
     private void ShowGoldHitEffect()
     {

@@ -19,7 +19,7 @@ public class GameObjAutoLoad : AutoLoadBase
 
     void Start()
     {
-
+        Load();
     }
 
     public void StartLoad()

@@ -52,7 +52,8 @@ public class InstanceCellPool {
 	
 	public GameObject Instance(string prefabPath, GameObject parent)
 	{
-		return null;
+		GameObject prefab = AssetBundles.AssetBundleManager.Instance.LoadAssetSync<GameObject>("pkg_ui", prefabPath, typeof(GameObject));
+		return prefab != null ? LuaFramework.Util.AddChild(parent, prefab) : null;
 	}
 	
 	public void Reset()

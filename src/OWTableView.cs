@@ -31,8 +31,8 @@ public class OWTableView : MonoBehaviour
     private LuaInterface.LuaFunction mLuaCellObj;
 
     /// <summary>
-    /// Live cells in build order. Null until Init runs, so UpdateTable, RemoveCell and
-    /// RemoveCellByIndex must not be called before Init.
+    /// Live cells in build order, made by Init (which Awake runs, and Lua runs again with its
+    /// functions).
     /// </summary>
     public List<OWTableViewCell> _cellList;
     private bool mIsAnimating;
@@ -44,9 +44,9 @@ public class OWTableView : MonoBehaviour
 
     
     // Use this for initialization
-    void Start()
+    void Awake()
     {
-        
+        Init(mLuaCellName, mLuaCellObj);
     }
 
     /// <summary>
@@ -211,7 +211,9 @@ public class OWTableView : MonoBehaviour
 
     public void UpdateTable(bool bDestroyCell = true)
     {
-        if (mLuaCellName == null || mLuaCellObj == null)
+        // Without the Lua functions the cells come from the C# view that holds the table.
+        OWTableViewDelegate cellDelegate = mLuaCellName == null || mLuaCellObj == null ? GetComponentInParent<OWTableViewDelegate>() : null;
+        if ((mLuaCellName == null || mLuaCellObj == null) && cellDelegate == null)
         {
             Debug.LogError("TableView delegate has not been set yet!!!!");
             return;
@@ -231,9 +233,19 @@ public class OWTableView : MonoBehaviour
         _profabPool.Reset();
 
         int i = 0;
+        // The delegate is asked for rows 0, 1, 2, ... until it returns null; its cells are numbered
+        // from 1 as the Lua ones are.
+        while (cellDelegate != null)
+        {
+            OWTableViewCell cell = cellDelegate.ConfigCellAtTable(this, i++);
+            if (cell == null)
+                break;
+            cell.Index = i;
+            _cellList.Add(cell);
+        }
         // The name callback is called with 0, 1, 2, ... The first null or empty name ends the
         // list, so the script controls the cell count.
-        while (true)
+        while (cellDelegate == null)
         {
             // i is already incremented here, so the name callback receives a 0-based index while
             // cell.Index and the object callback receive i+1.
@@ -363,11 +375,6 @@ public class OWTableView : MonoBehaviour
     /// <param name="idx">Index.</param>
     public void RemoveCellByIndex(int idx)
     {
-        // mLuaCellObj is only a "has Init run" check here; it is not called.
-        if (mLuaCellObj == null)
-        {
-            return;
-        }
         OWTableViewCell cell = null;
         foreach (var item in _cellList)
         {

@@ -26,7 +26,11 @@ public class StartTests
 
         Assert.Empty(NativeBridge.Alerts);
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
-        Assert.Equal(new[] { "Extracting", "Extracting:1/1", "Loading Config", "Loading Config" }, titles.ToArray());
+        int bundles = JsonUtility.FromJson<MyVersionInfo>(File.ReadAllText(Path.Combine(GameRun.Root, "StreamingAssets", "section.version"))).mList.Count;
+        var expected = new List<string> { "Extracting" };
+        for (int i = 1; i <= bundles; i++) expected.Add("Extracting:" + i + "/" + bundles);
+        expected.AddRange(new[] { "Loading Config", "Loading Config" });
+        Assert.Equal(expected, titles);
         Assert.Equal(File.ReadAllText(Path.Combine(GameRun.Root, "StreamingAssets", "pkg_config")), File.ReadAllText(Path.Combine(DataPath(data), "pkg_config")));
         Assert.True(panel.activeInHierarchy);
         Assert.True(panel.GetComponent<UIUpdate>()._slider.value > 0f);

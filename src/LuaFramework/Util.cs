@@ -75,11 +75,21 @@ namespace LuaFramework
         }
 
         /// <summary>
+        /// The clock at start-up, from which GetTimeStamp moves on with the player's real time.
+        /// </summary>
+        private static readonly long sStartTimeStamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - (long)(Time.realtimeSinceStartup * 1000);
+
+        /// <summary>
         /// Unix time in milliseconds.
         /// </summary>
         public static long GetTimeStamp()
         {
-            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            return sStartTimeStamp + (long)(Time.realtimeSinceStartup * 1000);
+        }
+
+        private static DateTime Today
+        {
+            get { return DateTimeOffset.FromUnixTimeMilliseconds(GetTimeStamp()).LocalDateTime.Date; }
         }
 
         /// <summary>
@@ -87,7 +97,7 @@ namespace LuaFramework
         /// </summary>
         public static bool IsSameDay(long timeStamp)
         {
-            return DateTimeOffset.FromUnixTimeMilliseconds(timeStamp).LocalDateTime.Date == DateTime.Now.Date;
+            return DateTimeOffset.FromUnixTimeMilliseconds(timeStamp).LocalDateTime.Date == Today;
         }
 
         /// <summary>
@@ -95,7 +105,7 @@ namespace LuaFramework
         /// </summary>
         public static bool IsSameLastDay(long timeStamp)
         {
-            return DateTimeOffset.FromUnixTimeMilliseconds(timeStamp).LocalDateTime.Date == DateTime.Now.Date.AddDays(-1);
+            return DateTimeOffset.FromUnixTimeMilliseconds(timeStamp).LocalDateTime.Date == Today.AddDays(-1);
         }
 
         /// <summary>

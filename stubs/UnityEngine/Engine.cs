@@ -521,7 +521,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Destroys every object and clears time, for a fresh start in the same process.</summary>
+        /// <summary>Destroys every object and clears game time, for a fresh start in the same process.</summary>
         public static void Reset()
         {
             foreach (GameObject go in sObjects.ToArray())
@@ -533,7 +533,8 @@ namespace UnityEngine
             sCoroutines.Clear();
             sInvokes.Clear();
             sDestroys.Clear();
-            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0f;
+            // The real-time clock goes on across fresh starts, as the wall clock does.
+            Time.time = Time.unscaledTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             SceneManagement.SceneManager.ResetLoaded();

@@ -32,6 +32,7 @@ namespace LuaFramework.Manager
             DataMgr.InitConfig();
             PlayerInfoManager.Instance.LoadData();
             facade.GetManager<LuaManager>(ManagerName.Lua).InitStart();
+            UIEventManger.RegisterViewEvent();
             SceneMgr.BeginLoadScene("Lobby");
         }
     }

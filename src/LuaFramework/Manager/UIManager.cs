@@ -21,6 +21,10 @@ namespace LuaFramework.Manager
         /// still null.
         /// </summary>
         private Dictionary<string, UINode> mUINodeDict;
+        /// <summary>
+        /// uiName → the view type and the prefab given to RegisterUI.
+        /// </summary>
+        private Dictionary<string, KeyValuePair<Type, string>> mRegisterDict = new Dictionary<string, KeyValuePair<Type, string>>();
         Transform mParent;
         private GameObject mGameManager;
 
@@ -84,7 +88,16 @@ namespace LuaFramework.Manager
             }
             if (mUINodeDict.ContainsKey(name))
             {
-                mUINodeDict[name].CloseUI();
+                UINode node = mUINodeDict[name];
+                // The view's hooks run only around a real close, so its listeners are removed once.
+                if (node.View != null && node.IsOpen)
+                {
+                    node.View.BeforeCloseUI(node);
+                    node.CloseUI();
+                    node.View.AfterCloseUI(node);
+                    return;
+                }
+                node.CloseUI();
             }
         }
 
@@ -96,6 +109,7 @@ namespace LuaFramework.Manager
         /// <param name="prefabName"></param>
         public void RegisterUI<T>(string uiName, string prefabName) where T : Component
         {
+            mRegisterDict[uiName] = new KeyValuePair<Type, string>(typeof(T), prefabName);
         }
 
         /// <summary>
@@ -178,8 +192,61 @@ namespace LuaFramework.Manager
             }
         }
 
+        /// <summary>
+        /// Shows a registered window: the first time its prefab is loaded from pkg_ui and gets its
+        /// view; each show runs the view's BeforeShowUI, shows the node at the depth, runs
+        /// AfterShowUI, then the callback.
+        /// </summary>
         public void ShowUIOld(string uiName, UIDepthType depthType, bool isAnimation = false, Action<UINode> callback = null, bool isPreload = false)
         {
+            KeyValuePair<Type, string> register;
+            if (!mRegisterDict.TryGetValue(uiName, out register))
+            {
+                Debug.LogError("窗口没有注册：" + uiName);
+                return;
+            }
+            int depth = depthType == UIDepthType.Default ? GetUIPanelDepthMax() : (int)depthType;
+            if (mUINodeDict == null)
+            {
+                mUINodeDict = new Dictionary<string, UINode>();
+            }
+            if (mUINodeDict.ContainsKey(uiName))
+            {
+                ShowNode(mUINodeDict[uiName], depth, callback, isPreload);
+                return;
+            }
+            CreateUINode(uiName, depth, (UINode uiNode) =>
+            {
+                if (uiNode == null)
+                {
+                    Debug.LogError("创建新的UINode为空：" + uiName);
+                    return;
+                }
+                uiNode.View = uiNode.gameObject.AddComponent(register.Key) as IUIView;
+                mUINodeDict.Add(uiName, uiNode);
+                ShowNode(uiNode, depth, callback, isPreload);
+            }, register.Value);
+        }
+
+        private void ShowNode(UINode uiNode, int depth, Action<UINode> callback, bool isPreload)
+        {
+            // The hooks run only when a closed window opens, so an open one is not set up twice.
+            if (!isPreload && !uiNode.IsOpen)
+            {
+                if (uiNode.View != null)
+                {
+                    uiNode.View.BeforeShowUI(uiNode);
+                }
+                uiNode.ShowUI(depth);
+                if (uiNode.View != null)
+                {
+                    uiNode.View.AfterShowUI(uiNode);
+                }
+            }
+            if (callback != null)
+            {
+                callback(uiNode);
+            }
         }
 
         /// <summary>
@@ -218,7 +285,7 @@ namespace LuaFramework.Manager
         /// Loads the prefab asynchronously, instantiates it under the GUI camera and passes an
         /// initialised, inactive node to action. If the asset fails to load, action gets null.
         /// </summary>
-        private void CreateUINode(string uiName, int depth, Action<UINode> action)
+        private void CreateUINode(string uiName, int depth, Action<UINode> action, string prefabName = null)
         {
             if (action == null)
             {
@@ -240,7 +307,7 @@ namespace LuaFramework.Manager
                 action(uiNode);
             };
 
-            CreatePrefab(uiName, (GameObject param) =>
+            CreatePrefab(prefabName ?? uiName, (GameObject param) =>
             {
                 if (param == null)
                 {
@@ -442,6 +509,16 @@ namespace LuaFramework.Manager
             private string mUIName;
             private GameObject mUIGameObject;
             private Transform mTransform;
+
+            /// <summary>
+            /// The window's view, whose hooks run around each show and close.
+            /// </summary>
+            public IUIView View;
+
+            public bool IsOpen
+            {
+                get { return mUINodeStatus == UINodeStatus.Opening; }
+            }
 
             public GameObject gameObject
             {
