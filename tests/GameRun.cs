@@ -73,6 +73,8 @@ public static class GameRun
         Engine.Reset();
         typeof(AppFacade).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         NativeBridge.Alerts.Clear();
+        NativeBridge.Requests.Clear();
+        NativeBridge.Paid = false;
         Log.Clear();
         Application.dataPath = Root;
         Application.streamingAssetsPath = streamingAssets ?? Path.Combine(Root, "StreamingAssets");
