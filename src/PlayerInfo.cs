@@ -86,17 +86,17 @@ public class PlayerInfo
     public MyDailyMissionInfo _missionInfo = new MyDailyMissionInfo();
     [SerializeField]
     public MyGateInfo _gateInfo = new MyGateInfo();
-    private bool mSoundOn = true;
+    [SerializeField] private bool mSoundOn = true;
     [SerializeField]
     public MyPigInfo mPigInfo = new MyPigInfo();
     public bool SoundOn
     {
         get { return mSoundOn; }
-        set { mSoundOn = value; }
+        set { mSoundOn = value; PlayerInfoManager.Instance.SaveData(); }
     }
     [SerializeField]
     public MySignInfo mSignInfo = new MySignInfo();
-    private bool mMusicOn = true;
+    [SerializeField] private bool mMusicOn = true;
     public bool IsInSection
     {
         get { return mIsInSection; }
@@ -109,7 +109,7 @@ public class PlayerInfo
     public bool MusicOn
     {
         get { return mMusicOn; }
-        set { mMusicOn = value; }
+        set { mMusicOn = value; PlayerInfoManager.Instance.SaveData(); }
     }
 
     public bool IsRewardFacebook
