@@ -258,7 +258,7 @@ namespace LuaFramework.Manager
         {
             ShowUIOld("UI_Dialog", UIDepthType.Default_Max, false, (node) =>
             {
-
+                node.gameObject.GetComponent<DialogView>().Init(desc, coin, dt, funcOk, funcCancal);
             });
         }
 
@@ -478,7 +478,7 @@ namespace LuaFramework.Manager
         {
             ShowUIOld("UI_Common_Dialog",UIDepthType.Default,false,(node)=>
             {
-
+                node.gameObject.GetComponent<CommonDialogView>().Init(text, okDel);
             });
         }
 
