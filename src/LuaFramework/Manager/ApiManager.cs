@@ -67,5 +67,18 @@ namespace LuaFramework.Manager
         {
             NativeBridge.SentEmail(address, subject, content);
         }
+
+        /// <summary>
+        /// The store's answers to PayInApp, with the product's buy key.
+        /// </summary>
+        void OnPaySuccess(string buyKey)
+        {
+            facade.SendMessageCommand(NotiConst.STORE_BUY_SUCCESS, buyKey);
+        }
+
+        void OnPayFailed(string buyKey)
+        {
+            facade.SendMessageCommand(NotiConst.STORE_BUY_FAILED, buyKey);
+        }
     }
 }
