@@ -189,7 +189,7 @@ public class PigView : AppView,IUIView
     }
     private void ShowSuccess()
     {
-        LuaFramework.Manager.UIManager.Instance.ShowUIOld("UI_Coinsshop_Complete",LuaFramework.Manager.UIDepthType.Default,false,(node)=> { }, false);
+        LuaFramework.Manager.UIManager.Instance.ShowUIOld("UI_Coinsshop_Complete",LuaFramework.Manager.UIDepthType.Default,false,(node)=> { (node.View as StoreBuyFinishView).Init(gold, vip, false); }, false);
         // Credited only after the view has closed, using the gold and vip values read when the
         // view opened.
         PlayerInfoManager.Instance.PlayerInfo.mPigInfo.AddGold(gold,vip);

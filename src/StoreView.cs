@@ -267,6 +267,11 @@ public class StoreView : AppView, IUIView
 			if (mIsBuySuccess)
 			{
 				UIManager.Instance.ShowUIOld("UI_Coinsshop_Complete", UIDepthType.Default, false, delegate(UIManager.UINode node) {
+					StoreBuyFinishView view = node.View as StoreBuyFinishView;
+					view.Init(mGetGold, _selectStoreItem.vipPoint, mIsVipLevel);
+					view.SetCloseCallBack(delegate(bool vipUp) {
+						if (vipUp) UIManager.Instance.ShowUIOld("UI_Vip_LevelUp", UIDepthType.Default, false, null, false);
+					});
 					_selectStoreItem = null;
 				}, false);
 			}
