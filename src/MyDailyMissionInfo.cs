@@ -218,7 +218,7 @@ public class MyDailyMissionInfo
         { //显示日常任务完成界面
             // The popup opens once per call even when more than one mission finished at the same
             // time.
-            UIManager.Instance.ShowUIOld("UI_Daily_Mission_Pop", UIDepthType.Default, false, node => {}, false);
+            UIManager.Instance.ShowUIOld("UI_Daily_Mission_Pop", UIDepthType.Default, false, node => ((DailyMissionPopView)node.View).Init(mission), false);
             //完成红点显示
             AppFacade.Instance.SendMessageCommand("ui_mission_complete", null);
         }
