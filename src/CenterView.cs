@@ -315,11 +315,11 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             Util.AddClick(this._ui._btnPig, new Action<GameObject, object>(this.OnBtnClick), "pig");
             this._inited = true;
         }
+        PlayerInfoManager.Instance.PlayerInfo.HeartBeat();
         this.RefreshUI();
         this.RefreshFacebookUI();
         this.CheckLogin();
         this.CheckHoursSign();
-        PlayerInfoManager.Instance.PlayerInfo.HeartBeat();
         base.StartCoroutine(this.CheckLoadFinish());
         if (PlayerInfoManager.Instance.PlayerInfo.MusicOn)
         {
