@@ -157,7 +157,7 @@ public static class Program
         if (!t.gameObject.activeInHierarchy) return;
         sb.Append(new string(' ', depth * 2)).Append(t.name);
         foreach (UILabel label in t.GetComponents<UILabel>()) sb.Append("  label \"").Append(label.text).Append('"');
-        foreach (UISprite sprite in t.GetComponents<UISprite>()) sb.Append("  sprite ").Append(sprite.spriteName);
+        foreach (UISprite sprite in t.GetComponents<UISprite>()) sb.Append("  sprite ").Append(sprite.spriteName).Append(sprite.fillAmount < 1f ? " fill " + sprite.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : "");
         foreach (UISlider slider in t.GetComponents<UISlider>()) sb.Append("  bar ").Append(slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
