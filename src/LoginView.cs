@@ -28,6 +28,7 @@ public class LoginView : AppView, IUIView
     {
         RegisterMessage(this, MessageList);
         rootNode = node;
+        Init();
     }
     public void BeforeCloseUI(UIManager.UINode node)
     {

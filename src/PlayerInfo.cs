@@ -22,7 +22,7 @@ public class PlayerInfo
     public bool _isLogin = false;
 
     private bool mIsInSection = false;
-    private bool mIsRewardFacebook = false;
+    [SerializeField] private bool mIsRewardFacebook = false;
     private bool mIsGuest = false;
 
     /// <summary>

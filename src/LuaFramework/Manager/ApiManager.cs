@@ -67,5 +67,24 @@ namespace LuaFramework.Manager
         {
             NativeBridge.SentEmail(address, subject, content);
         }
+
+        /// <summary>
+        /// The platform's answer to FacebookLogin: the player is signed in with that Facebook id,
+        /// and the first sign-in gives the Facebook bonus.
+        /// </summary>
+        public void OnFacebookLogin(string facebookId)
+        {
+            PlayerInfo info = PlayerInfoManager.Instance.PlayerInfo;
+            info.IsLogin = true;
+            info._gateInfo.FacebookID = facebookId;
+            if (!info.IsRewardFacebook)
+            {
+                info.IsRewardFacebook = true;
+                info.AddGold(DataMgr.GetFacebookBox().bonus);
+                facade.SendMessageCommand("gold", string.Empty);
+            }
+            PlayerInfoManager.Instance.SaveData();
+            facade.SendMessageCommand("user_login_msg", string.Empty);
+        }
     }
 }
