@@ -4,7 +4,11 @@
 //   click <path>            sends OnClick to the object at the path ("GUI/Camera/UI_Center/buy")
 //   press <path> [seconds]  holds the object pressed (OnPress true), lets the time pass, releases it
 //   wait <seconds>          lets simulated time pass
-//   screen                  prints the active objects with their labels, sprites and bars
+//   screen                  prints the active objects with their labels, sprites and bars, and
+//                           the texts of the last frame's OnGUI
+//   add <Comp(field=value), Comp>  a new object carrying these components (recipe settings)
+//   key <A|S|W>             the key counts as pressed down in the next frame
+//   button <text>           presses the OnGUI button of that text in the next frame
 //   quit
 // Options: --data <folder> (the writable persistentDataPath; a folder in the temp path by default)
 //          --offline (no resource server: the game's requests find nothing listening).
@@ -19,6 +23,8 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
+    static readonly System.Collections.Generic.List<GameObject> sAdded = new System.Collections.Generic.List<GameObject>();
+
     public static string RepoRoot()
     {
         string dir = AppContext.BaseDirectory;
@@ -122,8 +128,23 @@ public static class Program
                 go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 Engine.Step();
                 break;
+            case "add":
+                string components = string.Join(" ", words, 1, words.Length - 1);
+                sAdded.Add(AssetBundle.Attach(components.Split('(', ',')[0].Trim(), components));
+                Engine.Step();
+                break;
+            case "key":
+                Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                Engine.Step();
+                break;
+            case "button":
+                string text = string.Join(" ", words, 1, words.Length - 1);
+                if (!GUI.Shown.Contains("[" + text + "]")) throw new ArgumentException("no button " + text);
+                GUI.Click(text);
+                Engine.Step();
+                break;
             default:
-                Console.WriteLine("commands: click <path>, press <path> [seconds], wait <seconds>, screen, quit");
+                Console.WriteLine("commands: click <path>, press <path> [seconds], wait <seconds>, screen, add <Comp(field=value), Comp>, key <A|S|W>, button <text>, quit");
                 break;
         }
         return true;
@@ -138,7 +159,8 @@ public static class Program
 
     /// <summary>
     /// What the renderer would show: each active object under a camera's root (the GUI root, a
-    /// machine's scene) with its label texts, sprite names and bars.
+    /// machine's scene) or added by the host, with its label texts, sprite names and bars; then the
+    /// texts of the last frame's OnGUI.
     /// </summary>
     public static string Screen()
     {
@@ -146,8 +168,9 @@ public static class Program
         sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            if (t.parent == null && t.GetComponentsInChildren<Camera>().Length > 0) Print(t, 0, sb);
+            if (t.parent == null && (t.GetComponentsInChildren<Camera>().Length > 0 || sAdded.Contains(t.gameObject))) Print(t, 0, sb);
         }
+        foreach (string shown in GUI.Shown) sb.AppendLine("gui: " + shown);
         foreach (string alert in NativeBridge.Alerts) sb.AppendLine("alert: " + alert);
         return sb.ToString();
     }
@@ -157,7 +180,7 @@ public static class Program
         if (!t.gameObject.activeInHierarchy) return;
         sb.Append(new string(' ', depth * 2)).Append(t.name);
         foreach (UILabel label in t.GetComponents<UILabel>()) sb.Append("  label \"").Append(label.text).Append('"');
-        foreach (UISprite sprite in t.GetComponents<UISprite>()) sb.Append("  sprite ").Append(sprite.spriteName);
+        foreach (UISprite sprite in t.GetComponents<UISprite>()) sb.Append("  sprite ").Append(sprite.spriteName).Append(sprite.fillAmount < 1f ? " fill " + sprite.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : "");
         foreach (UISlider slider in t.GetComponents<UISlider>()) sb.Append("  bar ").Append(slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
