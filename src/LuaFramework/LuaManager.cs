@@ -4,8 +4,8 @@ using UnityEngine;
 namespace LuaFramework
 {
     /// <summary>
-    /// Owns the Lua state: InitStart opens it and binds the C# classes that scripts read
-    /// (LuaFramework.AppConst).
+    /// Owns the Lua state: InitStart opens it, binds the C# classes that scripts read
+    /// (LuaFramework.AppConst, the player's daily missions) and runs the game's scripts.
     /// </summary>
     public class LuaManager : MonoBehaviour
     {
@@ -23,7 +23,13 @@ namespace LuaFramework
             lua.BeginModule("LuaFramework");
             LuaFramework_AppConstWrap.Register(lua);
             lua.EndModule();
+            PlayerInfoManagerWrap.Register(lua);
+            PlayerInfoWrap.Register(lua);
+            MyDailyMissionInfoWrap.Register(lua);
             lua.EndModule();
+            // LuaBundleMode: the scripts come from the pkg_lua bundle
+            Manager.ResourceManager resMgr = AppFacade.Instance.GetManager<Manager.ResourceManager>(ManagerName.Resource);
+            lua.DoString(resMgr.LoadConfig(AppConst.RES_PKG_LUA, "DailyMissionManager"), "DailyMissionManager");
         }
 
         /// <summary>

@@ -17,7 +17,8 @@ namespace LuaInterface
     public class LuaState : IDisposable
     {
         // Lua side of the bridge. check raises a recorded error at the caller of the C# function;
-        // newclass builds a class table whose metatable reads getters and calls setters live.
+        // newclass builds a class table whose metatable reads getters and calls setters live; the
+        // class table is its instances' metatable.
         const string Helpers = @"
 local function check(ok, ...)
     if ok then return ... end
@@ -31,6 +32,12 @@ end
 local function newclass(name, gc, tostr)
     local getters, setters = {}, {}
     local class = { __tolua = true, __gc = gc, __tostring = tostr }
+    -- an instance (userdata) reads its class's functions, and getters with itself as argument 1
+    class.__index = function(o, k)
+        local get = getters[k]
+        if get ~= nil then return check(get(o)) end
+        return rawget(class, k)
+    end
     setmetatable(class, {
         __index = function(t, k)
             local get = getters[k]
