@@ -32,7 +32,7 @@ public class AES
 		
 		MemoryStream ms = new MemoryStream (inputByteArray);  
 		CryptoStream cs = new CryptoStream (ms, mCSP.CreateDecryptor(), CryptoStreamMode.Read);  
-		cs.Read (ret, 0, ret.Length);  
+		cs.CopyTo (new MemoryStream (ret));
 		cs.Close ();  
 		ms.Close ();  
 		int count = 0;
