@@ -340,14 +340,14 @@ public class UIButton : UIButtonColor
 {
     public string normalSprite = string.Empty;
     public string pressedSprite = string.Empty;
-    bool mEnabled = true;
+    bool mButtonEnabled = true;
 
     public bool isEnabled
     {
-        get { return mEnabled; }
+        get { return mButtonEnabled; }
         set
         {
-            mEnabled = value;
+            mButtonEnabled = value;
             SetState(value ? State.Normal : State.Disabled, true);
         }
     }
@@ -355,7 +355,7 @@ public class UIButton : UIButtonColor
     internal static bool Receives(GameObject go)
     {
         UIButton button = go.GetComponent<UIButton>();
-        return button == null || button.mEnabled;
+        return button == null || button.mButtonEnabled;
     }
 }
 
