@@ -12,6 +12,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Text;
 using LuaFramework;
 using UnityEngine;
@@ -27,6 +28,21 @@ public static class Program
             dir = Path.GetDirectoryName(dir);
         }
         return dir ?? Directory.GetCurrentDirectory();
+    }
+
+    [DllImport("libc")]
+    static extern int setenv(string name, string value, int overwrite);
+
+    /// <summary>
+    /// Sends the game's http and https requests to the proxy and has the process trust the resource
+    /// server's certificate: OpenSSL reads SSL_CERT_FILE from the process environment, which
+    /// Environment.SetEnvironmentVariable leaves unchanged on Linux.
+    /// </summary>
+    public static void UseProxy(string proxy)
+    {
+        Environment.SetEnvironmentVariable("http_proxy", proxy);
+        Environment.SetEnvironmentVariable("https_proxy", proxy);
+        setenv("SSL_CERT_FILE", ResourceServer.CertificateFile, 1);
     }
 
     /// <summary>The scenes of the build: what each scene's root objects carry.</summary>
@@ -68,12 +84,12 @@ public static class Program
             closed.Start();
             int port = ((IPEndPoint)closed.LocalEndpoint).Port;
             closed.Stop();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            UseProxy("http://127.0.0.1:" + port);
         }
         else
         {
             server = new ResourceServer(Path.Combine(root, "stubs", "ResourceServer", "files"));
-            Environment.SetEnvironmentVariable("http_proxy", server.ProxyUrl);
+            UseProxy(server.ProxyUrl);
         }
         Console.WriteLine("data: " + data + (offline ? " (offline)" : "; resource server on " + server.ProxyUrl));
 

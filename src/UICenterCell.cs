@@ -151,6 +151,12 @@ public class UICenterCell : OWTableViewCell
 	// 按钮处理
 	private void HandleClick()
 	{
+		string assetBundle = _gateInfo._baseInfo.res.assetBundle;
+		if (!ResourceManager.Instance.IsSectionResExist(assetBundle) || ResourceManager.Instance.CheckSectionResDownload(assetBundle))
+		{
+			DownloadGate();
+			return;
+		}
 		EnterGame();
 	}
 

@@ -27,7 +27,7 @@ public static class GameRun
         CopyDir(Path.Combine(Root, "stubs", "ResourceServer", "files"), ServerFiles);
         Server = new ResourceServer(ServerFiles);
         sPort = Server.Port;
-        Environment.SetEnvironmentVariable("http_proxy", Server.ProxyUrl);
+        Program.UseProxy(Server.ProxyUrl);
         Program.RegisterScenes();
         Debug.Sink = (type, text) => Log.Add(type + ": " + text);
     }

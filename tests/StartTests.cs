@@ -26,9 +26,12 @@ public class StartTests
 
         Assert.Empty(NativeBridge.Alerts);
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
-        int bundles = JsonUtility.FromJson<MyVersionInfo>(File.ReadAllText(Path.Combine(GameRun.Root, "StreamingAssets", "section.version"))).mList.Count;
+        List<MyVersionItem> bundles = JsonUtility.FromJson<MyVersionInfo>(File.ReadAllText(Path.Combine(GameRun.Root, "StreamingAssets", "section.version"))).mList;
         var expected = new List<string> { "Extracting" };
-        for (int i = 1; i <= bundles; i++) expected.Add("Extracting:" + i + "/" + bundles);
+        for (int i = 0; i < bundles.Count; i++)
+        {
+            if (File.Exists(Path.Combine(GameRun.Root, "StreamingAssets", bundles[i].mName))) expected.Add("Extracting:" + (i + 1) + "/" + bundles.Count);
+        }
         expected.AddRange(new[] { "Loading Config", "Loading Config" });
         Assert.Equal(expected, titles);
         Assert.Equal(File.ReadAllText(Path.Combine(GameRun.Root, "StreamingAssets", "pkg_config")), File.ReadAllText(Path.Combine(DataPath(data), "pkg_config")));
