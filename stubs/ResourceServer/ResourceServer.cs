@@ -1,10 +1,10 @@
 // Stand-in for the game's resource/update server (the server behind AppConst.UrlVersion and
 // UrlRes): a small HTTP server on 127.0.0.1 that serves the files of a folder by URL path. The game
-// keeps its URLs and reaches it through the standard http_proxy and https_proxy settings, so a request line may carry
-// a whole URL ("GET http://host/a/b HTTP/1.1"); only its path is used. An https request comes as
-// "CONNECT host:443": the server answers it itself over TLS, with a certificate for that host signed
-// by a certificate authority it makes when the process starts (CertificateFile, which the host has
-// the process trust).
+// keeps its URLs and reaches it through the standard http_proxy and https_proxy settings, so a
+// request line may carry a whole URL ("GET http://host/a/b HTTP/1.1"); only its path is used. An
+// https request comes as "CONNECT host:443": the server answers it itself over TLS, with a
+// certificate for that host signed by a certificate authority it makes when the process starts
+// (CertificateFile, which the host has the process trust).
 using System;
 using System.Collections.Generic;
 using System.IO;
