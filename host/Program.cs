@@ -7,7 +7,8 @@
 //   screen                  prints the active objects with their labels, sprites and bars
 //   quit
 // Options: --data <folder> (the writable persistentDataPath; a folder in the temp path by default)
-//          --offline (no resource server: the game's requests find nothing listening).
+//          --offline (no resource server: the game's requests find nothing listening),
+//          --no-game-server (the tournament/mail server stand-in stays down).
 using System;
 using System.IO;
 using System.Net;
@@ -44,10 +45,12 @@ public static class Program
         string root = RepoRoot();
         string data = Path.Combine(Path.GetTempPath(), "slot-game-data");
         bool offline = false;
+        bool gameServerUp = true;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length) data = Path.GetFullPath(args[++i]);
             else if (args[i] == "--offline") offline = true;
+            else if (args[i] == "--no-game-server") gameServerUp = false;
         }
         Directory.CreateDirectory(data);
         Application.dataPath = root;
@@ -76,6 +79,13 @@ public static class Program
             Environment.SetEnvironmentVariable("http_proxy", server.ProxyUrl);
         }
         Console.WriteLine("data: " + data + (offline ? " (offline)" : "; resource server on " + server.ProxyUrl));
+        GameServer gameServer = gameServerUp ? new GameServer() : null;
+        if (gameServer != null)
+        {
+            AppConst.SocketAddress = "127.0.0.1";
+            AppConst.SocketPort = gameServer.Port;
+        }
+        Console.WriteLine(gameServer != null ? "game server on 127.0.0.1:" + gameServer.Port : "game server down");
 
         RegisterScenes();
         SceneManager.LoadScene("Start");
@@ -96,6 +106,7 @@ public static class Program
             }
         }
         if (server != null) server.Dispose();
+        if (gameServer != null) gameServer.Dispose();
         return 0;
     }
 

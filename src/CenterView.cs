@@ -134,7 +134,6 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
     public void AfterShowUI(UIManager.UINode node)
     {
         this.rootNode = node;
-        base.RegisterMessage(this, this.MessageList);
         // Init runs only after PreloadCell finishes, because ConfigCellAtTable reads the preloaded
         // prefabs.
         base.StartCoroutine(this.PreloadCell());
@@ -300,6 +299,9 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
 
     private void Init()
     {
+        // The messages are taken once the view is bound, as a reply from the server can come
+        // while the cells load.
+        base.RegisterMessage(this, this.MessageList);
         // Click handlers are added only once; the refresh and checks below run on every show.
         if (!this._inited)
         {

@@ -228,6 +228,7 @@ public class MailboxView : AppView, IUIView, OWTableViewDelegate
                 delmail.mailId = mails[i].mailId;
                 delmail.udid = PlayerInfoManager.Instance.PlayerInfo.Udid;
                 delmail.type = (int)MailType.GOLD;
+                NetMgr.SendMessage(delmail);
                 RewardInfo rInfo = JsonUtility.FromJson<RewardInfo>(mails[i].rewardInfo);
                 PlayerInfoManager.Instance.PlayerInfo.AddGold(long.Parse(rInfo.tourReward));
                 tempList.Add(mails[i]);
@@ -262,6 +263,7 @@ public class MailboxView : AppView, IUIView, OWTableViewDelegate
             delmail.mailId = mailInfo.mailId;
             delmail.udid = PlayerInfoManager.Instance.PlayerInfo.Udid;
             delmail.type = (int)MailType.GOLD;
+            NetMgr.SendMessage(delmail);
             RewardInfo rInfo = JsonUtility.FromJson<RewardInfo>(mailInfo.rewardInfo);
             PlayerInfoManager.Instance.PlayerInfo.AddGold(long.Parse(rInfo.tourReward));
             // Data is removed before the cell so that the table's row count matches the data.
@@ -278,6 +280,10 @@ public class MailboxView : AppView, IUIView, OWTableViewDelegate
             case "ResDelMail":
                 DelMailResp resp = (DelMailResp)body;
                 break;
+            case "ResTotalMail":
+                UpdateList();
+                RefreshCollectAll();
+                break;
             case "user_login_msg":
                 CloseFacebook();
                 break;
@@ -288,6 +294,7 @@ public class MailboxView : AppView, IUIView, OWTableViewDelegate
         get {
             var messages = new List<string>();
             messages.Add("ResDelMail");
+            messages.Add("ResTotalMail");
             messages.Add("user_login_msg");
             return messages;
         }

@@ -769,6 +769,7 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
             info.udid = PlayerInfoManager.Instance.PlayerInfo.Udid;
             info.win =long.Parse(RecordMgr.WinGolds.ToString());
             info.facebookId = PlayerInfoManager.Instance.PlayerInfo._gateInfo.FacebookID;
+            NetMgr.SendMessage(info);
         }
         else
         {

@@ -48,6 +48,7 @@ public class UIRankReward : AppView
         Tournament.Protocol.Reward reward = new Protocol.Reward();
         reward.udid = PlayerInfoManager.Instance.PlayerInfo.Udid;
         reward.tournamentid = PlayerInfoManager.Instance.PlayerInfo._gateInfo.RewardTournamentID;
+        NetMgr.SendMessage(reward);
     }
 
     public void ShowRewardBtn()

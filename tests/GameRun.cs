@@ -19,6 +19,8 @@ public static class GameRun
     public static readonly string ServerFiles = Path.Combine(Path.GetTempPath(), "slot-tests-server-" + Environment.ProcessId);
     public static readonly string ServerVersionFile = Path.Combine(ServerFiles, "SlotNewRes", "RealFunSlots", "Android", "section.version");
     public static ResourceServer Server;
+    /// <summary>The game server stand-in, a new one for each start (its clock is the engine's).</summary>
+    public static GameServer GameServer;
     public static readonly List<string> Log = new List<string>();
     static int sPort;
 
@@ -79,6 +81,10 @@ public static class GameRun
         Application.dataPath = Root;
         Application.streamingAssetsPath = streamingAssets ?? Path.Combine(Root, "StreamingAssets");
         Application.persistentDataPath = data;
+        if (GameServer != null) GameServer.Dispose();
+        GameServer = new GameServer();
+        LuaFramework.AppConst.SocketAddress = "127.0.0.1";
+        LuaFramework.AppConst.SocketPort = GameServer.Port;
         if (titles != null)
         {
             AppFacade.Instance.Controller.RegisterViewCommand(new TitleRecorder(titles), new[] { "UpdateMessage" });

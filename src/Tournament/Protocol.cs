@@ -56,6 +56,18 @@ namespace Tournament.Protocol
     }
 
     [ProtoContract]
+    public class TotalMail
+    {
+        [ProtoMember(1)] public string udid;
+    }
+
+    [ProtoContract]
+    public class TotalMailResp
+    {
+        [ProtoMember(1)] public List<MailInfo> mails = new List<MailInfo>();
+    }
+
+    [ProtoContract]
     public class DelMail
     {
         [ProtoMember(1)] public string mailId;

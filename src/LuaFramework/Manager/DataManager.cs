@@ -35,6 +35,16 @@ namespace LuaFramework.Manager
         void Awake()
         {
             Instance = this;
+            RegisterMessage(this, new List<string> { NotiConst.NET_RES_TOTALMAIL });
+        }
+
+        /// <summary>
+        /// The server's mail list replaces the one held; the lobby's mail tip follows it.
+        /// </summary>
+        public override void OnMessage(IMessage message)
+        {
+            mMailInfos = ((TotalMailResp)message.Body).mails;
+            facade.SendMessageCommand(NotiConst.UI_Mail, string.Empty);
         }
 
         /// <summary>

@@ -31,6 +31,7 @@ namespace LuaFramework.Manager
         {
             DataMgr.InitConfig();
             PlayerInfoManager.Instance.LoadData();
+            NetMgr.SendConnect();
             facade.GetManager<LuaManager>(ManagerName.Lua).InitStart();
             UIEventManger.RegisterViewEvent();
             SceneMgr.BeginLoadScene("Lobby");
