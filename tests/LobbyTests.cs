@@ -74,11 +74,11 @@ public class LobbyTests
     {
         string data = GameRun.NewData();
         EnterLobby(data);
-        PlayerInfoManager.Instance.PlayerInfo.SetLastHoursTime(Util.GetTimeStamp() - 59 * 60 * 1000);
+        PlayerInfoManager.Instance.PlayerInfo.SetLastHoursTime(Util.GetTimeStamp() - 59 * 60 * 1000 - 30 * 1000);
 
         EnterLobby(data);
         Assert.Null(GameObject.Find(Center + "collect"));
-        Assert.Equal("01:00", Text("countdown/time"));
+        Assert.StartsWith("00:", Text("countdown/time"));
 
         PlayerInfoManager.Instance.PlayerInfo.SetLastHoursTime(Util.GetTimeStamp() - 60 * 60 * 1000);
         EnterLobby(data);

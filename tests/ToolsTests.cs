@@ -58,6 +58,7 @@ public class ToolsTests
     {
         string data = GameRun.NewData();
         GameRun.Start(data);
+        Assert.True(GameRun.RunToLobby());
         string xml = Path.Combine(data, "levels.xml");
         File.WriteAllText(xml, "<list><item level='1' exp='500' gold='1000' vipPoint='1' maxBet='500'/><item level='2' exp='2000' gold='2000' vipPoint='2'/></list>");
         Attach("ReadLevel(mXml=" + xml + ")");
@@ -96,6 +97,7 @@ public class ToolsTests
     {
         string data = GameRun.NewData();
         GameRun.Start(data);
+        Assert.True(GameRun.RunToLobby());
         Application.dataPath = data;
         Attach("TestScreenshot");
         string shots = Path.Combine(data, "shots") + "/";
@@ -119,10 +121,11 @@ public class ToolsTests
     public void FpsLabelAndPunchRotationRunOverFrames()
     {
         GameRun.Start(GameRun.NewData());
+        Assert.True(GameRun.RunToLobby());
         Attach("Fps");
         Transform target = Attach("DoTweenTest").transform.Find("Target");
         Engine.Run(1.2f);
-        Assert.Contains("FPS: 30", GUI.Shown.First(t => t.StartsWith("FPS: ")));
+        Assert.Equal(30f, float.Parse(GUI.Shown.First(t => t.StartsWith("FPS: ")).Substring(5), System.Globalization.CultureInfo.InvariantCulture), 0);
 
         Button("开始测试");
         Engine.Run(0.2f);
