@@ -99,6 +99,14 @@ public static class GameRun
         return Engine.RunUntil(() => NativeBridge.Alerts.Count > 0 || GameObject.Find("SceneLobby") != null, 120f);
     }
 
+    /// <summary>Starts the game and runs until the lobby is shown and the loading screen has closed.</summary>
+    public static void EnterLobby(string data)
+    {
+        Start(data);
+        Assert.True(RunToLobby());
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIUpdate>().Length == 0 && GameObject.Find("GUI/Camera/UI_Center/coins") != null, 30f), string.Join("\n", Log));
+    }
+
     sealed class TitleRecorder : IView
     {
         readonly List<string> mTitles;

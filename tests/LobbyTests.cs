@@ -10,14 +10,6 @@ public class LobbyTests
 {
     const string Center = "GUI/Camera/UI_Center/";
 
-    /// <summary>Starts the game and runs until the lobby is shown and the loading screen has closed.</summary>
-    public static void EnterLobby(string data)
-    {
-        GameRun.Start(data);
-        Assert.True(GameRun.RunToLobby());
-        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<UIUpdate>().Length == 0 && GameObject.Find(Center + "coins") != null, 30f), string.Join("\n", GameRun.Log));
-    }
-
     static string Text(string path)
     {
         return GameObject.Find(Center + path).GetComponent<UILabel>().text;
@@ -26,7 +18,7 @@ public class LobbyTests
     [Fact]
     public void LobbyShowsThePlayerAndACellPerGateWithItsLock()
     {
-        EnterLobby(GameRun.NewData());
+        GameRun.EnterLobby(GameRun.NewData());
 
         Assert.Equal("15,000", Text("coins"));
         Assert.Equal("1", Text("level"));
@@ -52,7 +44,7 @@ public class LobbyTests
     public void HourlyBonusPaysOnceAndRestartsTheCountdown()
     {
         string data = GameRun.NewData();
-        EnterLobby(data);
+        GameRun.EnterLobby(data);
         PlayerInfo player = PlayerInfoManager.Instance.PlayerInfo;
         long before = player.Gold;
 
@@ -73,15 +65,15 @@ public class LobbyTests
     public void HourlyBonusIsReadyOnlyAnHourAfterTheLastCollect()
     {
         string data = GameRun.NewData();
-        EnterLobby(data);
+        GameRun.EnterLobby(data);
         PlayerInfoManager.Instance.PlayerInfo.SetLastHoursTime(Util.GetTimeStamp() - 59 * 60 * 1000 - 30 * 1000);
 
-        EnterLobby(data);
+        GameRun.EnterLobby(data);
         Assert.Null(GameObject.Find(Center + "collect"));
         Assert.StartsWith("00:", Text("countdown/time"));
 
         PlayerInfoManager.Instance.PlayerInfo.SetLastHoursTime(Util.GetTimeStamp() - 60 * 60 * 1000);
-        EnterLobby(data);
+        GameRun.EnterLobby(data);
         Assert.NotNull(GameObject.Find(Center + "collect"));
         Assert.Null(GameObject.Find(Center + "countdown"));
     }
@@ -99,7 +91,7 @@ public class LobbyTests
     [Fact]
     public void WindowsShowAndCloseAroundTheirViewsHooks()
     {
-        EnterLobby(GameRun.NewData());
+        GameRun.EnterLobby(GameRun.NewData());
         ProbeView.Calls.Clear();
         UIManager.Instance.RegisterUI<ProbeView>("Probe", "PointPrefab");
 
