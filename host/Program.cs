@@ -37,6 +37,7 @@ public static class Program
             new SceneObject("GUI", typeof(UIRoot)),
             new SceneObject("GUI/Camera", "GuiCamera", typeof(Camera)));
         SceneManager.Register("Lobby", new SceneObject("SceneLobby", typeof(SceneLobby)));
+        SceneManager.Register("PlayLevel", new SceneObject("ScenePlay", typeof(ScenePlay)));
     }
 
     public static int Main(string[] args)

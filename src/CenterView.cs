@@ -366,9 +366,10 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
                     cellPrefab = request.GetAsset<GameObject>();
                     if (cellPrefab != null)
                     {
-                        // Stores an instance rather than the asset; Util.AddChild in
-                        // ConfigCellAtTable copies from this instance for each cell.
-                        this.mPreloadCellList.Add(id, UnityEngine.Object.Instantiate<GameObject>(cellPrefab));
+                        // Stores an instance rather than the asset, kept under the view so that
+                        // it outlives a scene load; Util.AddChild in ConfigCellAtTable copies from
+                        // this instance for each cell.
+                        this.mPreloadCellList.Add(id, UnityEngine.Object.Instantiate<GameObject>(cellPrefab, transform));
                     }
                 }
             }
@@ -389,7 +390,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
                     cellPrefab = request.GetAsset<GameObject>();
                     if (cellPrefab != null)
                     {
-                        this.mPreloadCellList.Add(name, UnityEngine.Object.Instantiate<GameObject>(cellPrefab));
+                        this.mPreloadCellList.Add(name, UnityEngine.Object.Instantiate<GameObject>(cellPrefab, transform));
                     }
                 }
             }

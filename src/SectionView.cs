@@ -228,6 +228,7 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
     void Init()
     {
         DataMgr.CalculateNearBet();
+        RecordMgr.Init();
         mSection = mRootNode.gameObject.GetComponent<UISection>();
 
         float ratio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;

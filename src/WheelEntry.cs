@@ -107,7 +107,10 @@ public class WheelEntry : AppView
 
     void Awake()
     {
-        
+        mTransform = transform;
+        mTweenRotation = GetComponent<TweenRotation>();
+        mTWeenPos = GetComponent<TweenPosition>();
+        mMeshRander = GetComponent<MeshRenderer>();
     }
 
     bool mIsOffsetSpringStrong;

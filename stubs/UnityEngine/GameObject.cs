@@ -178,14 +178,26 @@ namespace UnityEngine
                 foreach (GameObject go in Engine.SceneObjects())
                 {
                     if (go.transform.parent != null || go.name != rootName) continue;
-                    Transform t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    Transform t = FindActive(go.transform, path.Split('/'), 1);
+                    if (t != null) return t.gameObject;
                 }
                 return null;
             }
             foreach (GameObject go in Engine.SceneObjects())
             {
                 if (go.name == name && go.activeInHierarchy) return go;
+            }
+            return null;
+        }
+
+        /// <summary>The active object at the path below t; of children that share a name, the one the rest of the path is active under.</summary>
+        static Transform FindActive(Transform t, string[] path, int i)
+        {
+            if (i == path.Length) return t.gameObject.activeInHierarchy ? t : null;
+            foreach (Transform c in t)
+            {
+                Transform found = c.name == path[i] && !c.mDestroyed ? FindActive(c, path, i + 1) : null;
+                if (found != null) return found;
             }
             return null;
         }

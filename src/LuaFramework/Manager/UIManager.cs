@@ -271,13 +271,11 @@ namespace LuaFramework.Manager
             {
                 return;
             }
-            // Nodes stay registered and are only deactivated, so a later show reuses them.
-            foreach (KeyValuePair<string, UINode> keyValue in mUINodeDict)
+            // Nodes stay registered and are only deactivated, so a later show reuses them; each
+            // closes through Close, so its view's close hooks run.
+            foreach (string uiName in new List<string>(mUINodeDict.Keys))
             {
-                if (keyValue.Value != null)
-                {
-                    keyValue.Value.CloseUI();
-                }
+                Close(uiName);
             }
         }
 
