@@ -38,17 +38,17 @@ public class ResourceUpdateTests
         MyVersionInfo server = JsonUtility.FromJson<MyVersionInfo>(original);
         server.ConfigVersion = 2;
         server.FindItem("pkg_config").mMd5 = Md5(config);
-        server.FindItem("pkg_scene_9").mMd5 = Md5("newer machine");
+        server.FindItem("pkg_scene_14").mMd5 = Md5("newer machine");
         File.WriteAllText(GameRun.ServerVersionFile, JsonUtility.ToJson(server));
         try
         {
             string data = GameRun.NewData();
-            string scene = Path.Combine(data, AppConst.AppName, "pkg_scene_9");
+            string scene = Path.Combine(data, AppConst.AppName, "pkg_scene_14");
             Assert.Equal(new List<string> { "Updating:1/1" }, Start(data));
             MyVersionInfo local = Local(data);
             Assert.Equal(2, local.ConfigVersion);
             Assert.Equal(Md5(config), local.FindItem("pkg_config").mMd5);
-            Assert.Equal(Md5("newer machine"), local.FindItem("pkg_scene_9").mMd5);
+            Assert.Equal(Md5("newer machine"), local.FindItem("pkg_scene_14").mMd5);
             Assert.False(File.Exists(scene));
             Assert.True(Engine.RunUntil(() => GameObject.Find(Cells + "UI_Center_Cell_3(Clone)") != null, 10f));
             Assert.Equal("2", GameObject.Find(Cells + "UI_Center_Cell_3(Clone)/state/lock/level").GetComponent<UILabel>().text);
@@ -56,11 +56,11 @@ public class ResourceUpdateTests
             Assert.Empty(Start(data));
 
             File.WriteAllText(scene, "older machine");
-            server.FindItem("pkg_scene_9").mMd5 = Md5(File.ReadAllText(Path.Combine(Served, "pkg_scene_9")));
+            server.FindItem("pkg_scene_14").mMd5 = Md5(File.ReadAllText(Path.Combine(Served, "pkg_scene_14")));
             File.WriteAllText(GameRun.ServerVersionFile, JsonUtility.ToJson(server));
             Assert.Equal(new List<string> { "Updating:1/1" }, Start(data));
-            Assert.Equal(File.ReadAllText(Path.Combine(Served, "pkg_scene_9")), File.ReadAllText(scene));
-            Assert.Equal(server.FindItem("pkg_scene_9").mMd5, Local(data).FindItem("pkg_scene_9").mMd5);
+            Assert.Equal(File.ReadAllText(Path.Combine(Served, "pkg_scene_14")), File.ReadAllText(scene));
+            Assert.Equal(server.FindItem("pkg_scene_14").mMd5, Local(data).FindItem("pkg_scene_14").mMd5);
         }
         finally
         {
@@ -74,19 +74,19 @@ public class ResourceUpdateTests
     {
         string data = GameRun.NewData();
         Start(data);
-        string cell = Cells + "UI_Center_Cell_9(Clone)";
+        string cell = Cells + "UI_Center_Cell_14(Clone)";
         Assert.True(Engine.RunUntil(() => GameObject.Find(cell) != null, 10f));
         UIMachineState state = GameObject.Find(cell).GetComponent<UICenterCell>().mStateUI;
         Assert.True(state.mObjNeedDownload.activeInHierarchy);
-        string served = Path.Combine(Served, "pkg_scene_9");
-        string local = Path.Combine(data, AppConst.AppName, "pkg_scene_9");
+        string served = Path.Combine(Served, "pkg_scene_14");
+        string local = Path.Combine(data, AppConst.AppName, "pkg_scene_14");
 
         File.Move(served, served + ".away");
         try
         {
             GameObject.Find(cell + "/machine").SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
             Assert.False(state.mObjNeedDownload.activeSelf);
-            Assert.True(Engine.RunUntil(() => !ResourceManager.Instance.IsLoadWWW("pkg_scene_9"), 20f));
+            Assert.True(Engine.RunUntil(() => !ResourceManager.Instance.IsLoadWWW("pkg_scene_14"), 20f));
         }
         finally
         {
@@ -98,8 +98,8 @@ public class ResourceUpdateTests
         GameObject.Find(cell + "/machine").SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         Assert.True(state.gameObject.activeSelf);
         Assert.False(state.mObjNeedDownload.activeSelf);
-        Assert.True(ResourceManager.Instance.IsLoadWWW("pkg_scene_9"));
-        Assert.True(Engine.RunUntil(() => !ResourceManager.Instance.IsLoadWWW("pkg_scene_9"), 20f));
+        Assert.True(ResourceManager.Instance.IsLoadWWW("pkg_scene_14"));
+        Assert.True(Engine.RunUntil(() => !ResourceManager.Instance.IsLoadWWW("pkg_scene_14"), 20f));
         Assert.Equal(File.ReadAllText(served), File.ReadAllText(local));
         Assert.False(state.gameObject.activeSelf);
     }
