@@ -329,18 +329,49 @@ public class UIButtonColor : MonoBehaviour
 
     public State state = State.Normal;
 
-    public void SetState(State newState, bool instant)
+    public virtual void SetState(State newState, bool instant)
     {
         state = newState;
     }
+
+    /// <summary>Shows pressed while held, normal again when let go.</summary>
+    void OnPress(bool isPressed)
+    {
+        if (state != State.Disabled) SetState(isPressed ? State.Pressed : State.Normal, false);
+    }
 }
 
-/// <summary>A button: its sprite follows its state; disabled, it receives no clicks.</summary>
+/// <summary>
+/// A button: its object's sprite shows normalSprite or, while pressed, pressedSprite; disabled, it
+/// receives no clicks.
+/// </summary>
 public class UIButton : UIButtonColor
 {
-    public string normalSprite = string.Empty;
+    string mNormalSprite = string.Empty;
     public string pressedSprite = string.Empty;
     bool mButtonEnabled = true;
+
+    public string normalSprite
+    {
+        get { return mNormalSprite; }
+        set
+        {
+            mNormalSprite = value;
+            if (state == State.Normal) Show(value);
+        }
+    }
+
+    public override void SetState(State newState, bool instant)
+    {
+        base.SetState(newState, instant);
+        Show(newState == State.Pressed ? pressedSprite : mNormalSprite);
+    }
+
+    void Show(string sprite)
+    {
+        UISprite target = GetComponent<UISprite>();
+        if (target != null && !string.IsNullOrEmpty(sprite)) target.spriteName = sprite;
+    }
 
     public bool isEnabled
     {
