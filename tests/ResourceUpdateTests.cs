@@ -102,5 +102,9 @@ public class ResourceUpdateTests
         Assert.True(Engine.RunUntil(() => !ResourceManager.Instance.IsLoadWWW("pkg_scene_14"), 20f));
         Assert.Equal(File.ReadAllText(served), File.ReadAllText(local));
         Assert.False(state.gameObject.activeSelf);
+
+        GameObject.Find(cell + "/machine").SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        Assert.True(Engine.RunUntil(() => GameObject.Find("GUI/Camera/UI_Section/bottom/spin") != null, 20f));
+        Assert.Equal("Golden Reels", DataManager.Instance.GetSection().name);
     }
 }
