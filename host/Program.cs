@@ -4,8 +4,8 @@
 //   click <path>            sends OnClick to the object at the path ("GUI/Camera/UI_Center/buy")
 //   press <path> [seconds]  holds the object pressed (OnPress true), lets the time pass, releases it
 //   wait <seconds>          lets simulated time pass
-//   screen                  prints the active objects with their labels, sprites and bars, and
-//                           the texts of the last frame's OnGUI
+//   screen                  prints the active objects with their labels, sprites, textures and bars,
+//                           and the texts of the last frame's OnGUI
 //   add <Comp(field=value), Comp>  a new object carrying these components (recipe settings)
 //   key <A|S|W>             the key counts as pressed down in the next frame
 //   button <text>           presses the OnGUI button of that text in the next frame
@@ -209,6 +209,7 @@ public static class Program
         sb.Append(new string(' ', depth * 2)).Append(t.name);
         foreach (UILabel label in t.GetComponents<UILabel>()) sb.Append("  label \"").Append(label.text).Append('"');
         foreach (UISprite sprite in t.GetComponents<UISprite>()) sb.Append("  sprite ").Append(sprite.spriteName).Append(sprite.fillAmount < 1f ? " fill " + sprite.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : "");
+        foreach (UITexture tex in t.GetComponents<UITexture>()) if (tex.mainTexture != null) sb.Append("  texture ").Append(tex.mainTexture.name);
         foreach (UISlider slider in t.GetComponents<UISlider>()) sb.Append("  bar ").Append(slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
