@@ -12,7 +12,8 @@
 //   quit
 // Options: --data <folder> (the writable persistentDataPath; a folder in the temp path by default)
 //          --offline (no resource server: the game's requests find nothing listening),
-//          --no-game-server (the tournament/mail server stand-in stays down).
+//          --no-game-server (the tournament/mail server stand-in stays down),
+//          --run-rate (AppConst.DebugRunRate: entering a machine logs its slot statistics).
 using System;
 using System.IO;
 using System.Net;
@@ -74,6 +75,7 @@ public static class Program
             if (args[i] == "--data" && i + 1 < args.Length) data = Path.GetFullPath(args[++i]);
             else if (args[i] == "--offline") offline = true;
             else if (args[i] == "--no-game-server") gameServerUp = false;
+            else if (args[i] == "--run-rate") AppConst.DebugRunRate = true;
         }
         Directory.CreateDirectory(data);
         Application.dataPath = root;

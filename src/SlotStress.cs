@@ -39,8 +39,7 @@ public class GameStress{
 
 
 	/// <summary>
-	/// Never cleared, and neither are countMulit and rate, so repeated runs add to the previous
-	/// counts and running sums.
+	/// Cleared with countMulit and rate at the start of each run.
 	/// </summary>
 	static System.Collections.Generic.Dictionary<long,int> dataDict=new System.Collections.Generic.Dictionary<long, int>();
 	static int personCount=100;
@@ -53,6 +52,9 @@ public class GameStress{
 		// because each player spins at most bankroll/bet times unless they win.
 		minCount=(int)(bet*mulit);
 		maxCount=0;
+		dataDict.Clear();
+		countMulit=0;
+		rate=0;
 		calculate(section,record);
 		System.Collections.Generic.Dictionary<long,int> resultDict=LuaFramework.Util.SortDictionary_Asc(dataDict);
 		System.Text.StringBuilder sbStr=new System.Text.StringBuilder();

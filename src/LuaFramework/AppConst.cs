@@ -15,7 +15,7 @@ namespace LuaFramework {
         /// </summary>
         public const bool DebugMode = false;                //调试模式-用于内部测试
 
-        public const bool DebugRunRate = false;
+        public static bool DebugRunRate = false;            //统计模式-进关时RecordManager.Init跑统计(host: --run-rate)
 
         public const bool DebugAds = false;
 

@@ -23,6 +23,14 @@ namespace LuaFramework.Manager
         public void Init()
         {
             mSection = DataMgr.GetSection();
+            // The developer statistics run on their own machine and log to Debug.Log; play starts on a fresh one.
+            if (AppConst.DebugRunRate)
+            {
+                machine = SlotMachineFactory.Create (mSection);
+                GamePaytable.RunGameCase(mSection, this);
+                GameRunRate.RunRate(mSection, this);
+                GameStress.RunStressCase(mSection, this);
+            }
             machine = SlotMachineFactory.Create (DataMgr.GetSection());
         }
 
