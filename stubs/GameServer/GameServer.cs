@@ -11,7 +11,9 @@
 //             (rewardInfo {tourReward, rank}), and a connected one the new list (ResTotalMail).
 //   Reward    the reward of that round was granted in the game: its mail goes (new list pushed),
 //             answers ResTotalReward.
-//   TotalMail answers ResTotalMail, the player's mails.   DelMail deletes one, answers ResDelMail.
+//   TotalMail answers ResTotalMail, the player's mails.   DelMail deletes one, answers ResDelMail; a
+//             collected reward mail pays its round, so the player's Spins in the round's wait then get
+//             the final rank with score 0 (nothing more to pay).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,6 +55,7 @@ public sealed class GameServer : IDisposable
     readonly Dictionary<string, Round> mRounds = new Dictionary<string, Round>();
     readonly Dictionary<string, List<Mail>> mMails = new Dictionary<string, List<Mail>>();
     readonly Dictionary<string, Stream> mOnline = new Dictionary<string, Stream>();
+    readonly HashSet<string> mPaid = new HashSet<string>();
     int mCount;
 
     public int Port { get; }
@@ -126,6 +129,7 @@ public sealed class GameServer : IDisposable
                 break;
             case "DelMail":
                 DelMail del = Serializer.Deserialize<DelMail>(body);
+                foreach (Mail m in MailsOf(del.udid).Where(m => m.Info.mailId == del.mailId)) mPaid.Add(m.Round + " " + del.udid);
                 MailsOf(del.udid).RemoveAll(m => m.Info.mailId == del.mailId);
                 Send(stream, NotiConst.NET_RES_DelMail, new DelMailResp());
                 break;
@@ -165,7 +169,7 @@ public sealed class GameServer : IDisposable
         int at = ranked.FindIndex(p => p.udid == spin.udid);
         if (at < 0) resp.ranks.Add(new SpinResp.Rank { udid = spin.udid, facebookId = spin.facebookId ?? string.Empty, rank = -1, score = me == null ? 0 : me.score });
         else if (running) resp.ranks.AddRange(ranked.Skip(Math.Max(0, at - 1)).Take(at == 0 ? 2 : 3));
-        else resp.ranks.Add(ranked[at]);
+        else resp.ranks.Add(mPaid.Contains(round.Id + " " + spin.udid) ? new SpinResp.Rank { udid = spin.udid, facebookId = ranked[at].facebookId, rank = ranked[at].rank } : ranked[at]);
         resp.topRanks.AddRange(ranked.Take(5));
         return resp;
     }
