@@ -122,6 +122,13 @@ public class NetworkTests
         reward.RefreshUI(ended);
         Assert.Equal(gold + 165, Gold);
         Assert.True(Engine.RunUntil(() => rec.Got.Any(m => m.Name == "ResTotalReward") && DataManager.Instance.GetMailInfos().Count == 0, 20f));
+
+        // A reward mail collected in the lobby pays the round: a spin in its wait shows nothing more to pay.
+        int port = GameRun.GameServer.Port;
+        MailInfo mail = Request<TotalMailResp>("TotalMail", new TotalMail { udid = "other-player" }, port).mails.Single();
+        Request<DelMailResp>("DelMail", new DelMail { mailId = mail.mailId, udid = "other-player" }, port);
+        SpinResp.Rank paid = Request<SpinResp>("Spin", new Spin { tournamentid = "low", udid = "other-player" }, port).ranks.Single();
+        Assert.Equal(new long[] { 1, 0 }, new[] { paid.rank, paid.score });
     }
 
     [Fact]
@@ -150,6 +157,54 @@ public class NetworkTests
         Assert.Empty(DataManager.Instance.GetMailInfos());
         Assert.True(GameObject.Find("GUI/Camera/UI_Mailbox/content/inbox_gray") != null);
         Assert.True(Engine.RunUntil(() => Request<TotalMailResp>("TotalMail", new TotalMail { udid = Me }, GameRun.GameServer.Port).mails.Count == 0, 20f));
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static void SpinInMachine()
+    {
+        GameObject spin = GameObject.Find("GUI/Camera/UI_Section/bottom/spin");
+        spin.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Engine.Run(0.1f);
+        spin.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        Engine.Run(5f);
+    }
+
+    [Fact]
+    public void SpinsInAMachineFillTheTournamentPanelAndTheEndedRoundPaysTheRankOnce()
+    {
+        const string Panel = "GUI/Camera/UI_Section/top/UITournament(Clone)/panel/";
+        GameRun.EnterLobby(GameRun.NewData());
+        Assert.True(Engine.RunUntil(() => Util.NetAvailable, 20f));
+        Click("GUI/Camera/UI_Center/machines/view/table/UI_Center_Cell_1(Clone)/machine");
+        Assert.True(Engine.RunUntil(() => GameObject.Find("GUI/Camera/UI_Section/bottom/spin") != null, 30f));
+        foreach (Data.Wheel wheel in DataManager.Instance.GetSection().wheels.wheelList)
+        {
+            wheel.weightBase = wheel.symbolList.Select((symbol, i) => i == 0 ? 1 : 0).ToList();
+        }
+
+        // Each spin wins 200 at a bet of 100.
+        SpinInMachine();
+        Click(Panel + "rank/prizeBtn");
+        Assert.Equal(new[] { "200", "1st", "PTS: 200", "#2~3", "30" }, new[] { "pool", "mRankList[0]/mLabRank", "mRankList[0]/mLabScore", "prize/mPrizeObjDict[1]/Label3", "prize/mPrizeObjDict[1]/Label1" }.Select(p => Text(Panel + "rank/" + p)));
+        Assert.Equal("1st", Text("GUI/Camera/UI_Section/top/tour/rank"));
+        Assert.StartsWith("04:5", Text(Panel + "rank/time"));
+
+        // The round ends in the machine (its mail comes); the next spins get the final rank: 30% of the pool, once.
+        Engine.Run(GameServer.RoundSeconds);
+        Assert.True(Engine.RunUntil(() => DataManager.Instance.GetMailInfos().Count == 1, 20f));
+        long gold = Gold;
+        SpinInMachine();
+        Assert.Equal(gold - 100 + 200 + 60, Gold);
+        Assert.Equal("60", Text(Panel + "reward/win/reward"));
+        Assert.Equal("60", Text("GUI/Camera/UI_Dialog/content/coins"));
+        SpinInMachine();
+        Assert.Equal(gold + 2 * (200 - 100) + 60, Gold);
+        Assert.True(Engine.RunUntil(() => DataManager.Instance.GetMailInfos().Count == 0, 20f));
+        Assert.DoesNotContain(GameRun.Log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
     }
 
     [Fact]
@@ -205,6 +260,7 @@ public class NetworkTests
         Engine.Run(1f);
         Assert.Equal(gold, Gold);
         Assert.Single(DataManager.Instance.GetMailInfos());
+        Assert.Equal("Please check your network and try again", GameObject.Find("GUI/Camera/UI_Common_Dialog/content/text").GetComponent<UILabel>().text);
 
         // A server that cannot be reached ends the connection as an exception.
         listener.Stop();
