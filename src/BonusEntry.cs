@@ -53,6 +53,7 @@ public class BonusEntry : AppView
     public void PlayScroll(Action<Data.Bonus> func)
     {
         bonusFunc = func;
+        bonusData = RecordMgr.GetBonus();
 
         isRunBonus = true;
         isBeginStop = false;

@@ -368,11 +368,11 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
     }
 
     /// <summary>
-    /// The view can only close once the wheels have stopped.
+    /// The view can only close once the wheels have stopped and no free spins remain.
     /// </summary>
     void OnCloseUI()
     {
-        if (WheelMgr.IsOver)
+        if (WheelMgr.IsOver && !mIsFreeSpin)
         {
             StartCoroutine(CloseDelay());
         }
@@ -635,8 +635,9 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
     }
 
     /// <summary>
-    /// A pick bonus opens its UI and must send Bonus_Finish itself when done. Any other case
-    /// continues the chain at once.
+    /// A pick bonus opens its UI and must send Bonus_Finish itself when done; the other bonus types
+    /// roll the scene's bonus dish and continue when it lands. Any other case continues the chain
+    /// at once.
     /// </summary>
     void CheckBonus()
     {
@@ -656,6 +657,10 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
             else if(RecordMgr.GetBonusType() == Data.BonusType.WHEEL)
             {
                 AppFacade.Instance.SendMessageCommand("Bonus_Finish", string.Empty);
+            }
+            else
+            {
+                WheelMgr.StartBonusRoll(OnBonusRollBack);
             }
         }
         else

@@ -1292,7 +1292,8 @@ public class WheelEntry : AppView
 
     void OnFinishFastOffset()
     {
-        
+        // The next round's start bounce or free-spin tween begins from the angle the offset left.
+        mRollEndAngle = RecordMgr.GetAngleAfterOffset(mId);
     }
 
 

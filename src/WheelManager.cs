@@ -15,6 +15,7 @@ public class WheelManager : AppView
     private Action callback;
     private Action bonusCallback;
     private List<WheelEntry> wheelList = new List<WheelEntry>();
+    private BonusEntry bonusEntry;
     public void StopRoll()
     {
         foreach (WheelEntry item in wheelList)
@@ -22,9 +23,9 @@ public class WheelManager : AppView
             item.Stop();
         }
 
-        // During free spins no sound is stopped here.
         if (RecordMgr.IsCurrFreespin)
         {
+            MusicMgr.StopSoundEffect("pkg_sound_scene/respin_freespin_run", true);
         }
         else
         {
@@ -117,6 +118,22 @@ public class WheelManager : AppView
         // Two waits follow: RollBack polls until all reels stop, then OffsetBack polls until all
         // offsets end.
         StartCoroutine(RollBack());
+    }
+
+    /// <summary>
+    /// Rolls the scene's bonus dish onto the recorded bonus; func is called once when it lands.
+    /// </summary>
+    public void StartBonusRoll(Action func)
+    {
+        bonusCallback = func;
+        bonusEntry.PlayScroll(delegate(Data.Bonus bonus)
+        {
+            if (bonusCallback != null)
+            {
+                bonusCallback();
+                bonusCallback = null;
+            }
+        });
     }
 
     private IEnumerator WaitRunMusic()
@@ -246,6 +263,7 @@ public class WheelManager : AppView
         // Replaces any reels from a previously loaded scene.
         wheelList.Clear();
         wheelList.AddRange(obj.GetComponentsInChildren<WheelEntry>());
+        bonusEntry = obj.GetComponentInChildren<BonusEntry>();
 
         foreach (WheelEntry item in wheelList)
         {

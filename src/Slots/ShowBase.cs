@@ -42,6 +42,11 @@ namespace Slots
 			record.currRecord.isBonus = record.analyseRecord.isBonus;
 			record.currRecord.bonusType = record.analyseRecord.bonusType;
 			record.currRecord.bonusBet = record.analyseRecord.bonusBet;
+			// The bonus prize is drawn from the section's bonus table by its weights.
+			if (record.currRecord.isBonus)
+			{
+				record.currRecord.bonus = slot.GetSection().bonus[Util.GetSpinResultByWeight(slot.GetSection().bonusWeight)];
+			}
 			record.currRecord.isPaytable = record.analyseRecord.isPaytable;
 		}
 
