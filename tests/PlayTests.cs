@@ -11,14 +11,14 @@ using Xunit;
 /// <summary>Playing a machine as the host does: the lobby's cells, the machine's buttons, and the slot engine on forced stops.</summary>
 public class PlayTests
 {
-    const string Ui = "GUI/Camera/UI_Section/";
+    internal const string Ui = "GUI/Camera/UI_Section/";
 
-    static PlayerInfo Player
+    internal static PlayerInfo Player
     {
         get { return PlayerInfoManager.Instance.PlayerInfo; }
     }
 
-    static void ToLobby()
+    internal static void ToLobby()
     {
         GameRun.Start(GameRun.NewData());
         Assert.True(GameRun.RunToLobby(), string.Join("\n", GameRun.Log));
@@ -30,13 +30,13 @@ public class PlayTests
         return Object.FindObjectsOfType<UIUpdate>().Length == 0;
     }
 
-    static void Click(string path)
+    internal static void Click(string path)
     {
         GameObject.Find(path).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         Engine.Step();
     }
 
-    static void Press(string path, float seconds)
+    internal static void Press(string path, float seconds)
     {
         GameObject go = GameObject.Find(path);
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -45,19 +45,19 @@ public class PlayTests
         Engine.Step();
     }
 
-    static void Enter(int gate)
+    internal static void Enter(int gate)
     {
         Click("GUI/Camera/UI_Center/machines/view/table/UI_Center_Cell_" + gate + "(Clone)/machine");
         Assert.True(Engine.RunUntil(() => GameObject.Find(Ui + "bottom/spin") != null && Loaded(), 30f), string.Join("\n", GameRun.Log));
     }
 
-    static string Label(string path)
+    internal static string Label(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>Every reel of the machine stops on the given index.</summary>
-    static void Force(params int[] stops)
+    internal static void Force(params int[] stops)
     {
         List<Wheel> wheels = DataManager.Instance.GetSection().wheels.wheelList;
         for (int i = 0; i < stops.Length; i++)
@@ -66,7 +66,7 @@ public class PlayTests
         }
     }
 
-    static void Spin()
+    internal static void Spin()
     {
         Press(Ui + "bottom/spin", 0.1f);
         Engine.Run(5f);
@@ -105,7 +105,7 @@ public class PlayTests
         Assert.True(GameObject.Find("GUI/Camera/UI_Coinsshop") != null || GameRun.Log.Exists(l => l.Contains("UI_Coinsshop")));
     }
 
-    static WheelManager WheelMgr()
+    internal static WheelManager WheelMgr()
     {
         return AppFacade.Instance.GetManager<WheelManager>(ManagerName.Wheel);
     }
@@ -206,8 +206,10 @@ public class PlayTests
             Assert.Null(GameObject.Find("GUI/Camera/UI_Center"));
             Section section = DataManager.Instance.GetSection();
             types.Add(section.slotType);
-            Assert.Equal(section.wheelNum, Object.FindObjectsOfType<WheelEntry>().Length);
+            Assert.Equal(section.wheels.wheelList.Count, Object.FindObjectsOfType<WheelEntry>().Length);
             long exp = Player.Exp;
+            // A board that starts no feature (free spins, bonus, locks): those have their own tests.
+            Force(Enumerable.Range(0, section.wheelNum).Select(i => 1 + 2 * (i % 3)).ToArray());
             Spin();
             for (int i = 0; i < 5 && GameObject.Find("GUI/Camera/UI_BigWin") != null; i++)
             {
@@ -223,7 +225,7 @@ public class PlayTests
         Assert.Equal(13, types.Count);
     }
 
-    static SlotMachine Machine(int gate, System.Action<Section> change = null)
+    internal static SlotMachine Machine(int gate, System.Action<Section> change = null)
     {
         Section section = JsonUtility.FromJson<Section>(ResourceManager.Instance.LoadSectionConfig("pkg_scene_" + gate, "section_" + gate));
         if (change != null) change(section);
