@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Draws the renderers under this object just above the widgets of the panel it sits in.
+/// Puts the renderers under this object in the render queue of the panel it sits in.
 /// </summary>
 public class AdjustRander : MonoBehaviour
 {

@@ -270,7 +270,10 @@ public class StoreView : AppView, IUIView
 					StoreBuyFinishView view = node.View as StoreBuyFinishView;
 					view.Init(mGetGold, _selectStoreItem.vipPoint, mIsVipLevel);
 					view.SetCloseCallBack(delegate(bool vipUp) {
-						if (vipUp) UIManager.Instance.ShowUIOld("UI_Vip_LevelUp", UIDepthType.Default, false, null, false);
+						if (vipUp)
+						{
+							UIManager.Instance.ShowUIOld("UI_Vip_LevelUp", UIDepthType.Default, false, null, false);
+						}
 					});
 					_selectStoreItem = null;
 				}, false);

@@ -398,10 +398,7 @@ public static class NGUITools
     }
 }
 
-public class UIScrollBar : MonoBehaviour
-{
-    public float value;
-}
+public class UIScrollBar : MonoBehaviour { }
 
 /// <summary>A scroll view: the panel that its content moves in.</summary>
 public class UIScrollView : MonoBehaviour
@@ -459,7 +456,6 @@ public class UITable : MonoBehaviour
     public delegate void OnReposition();
 
     public int columns;
-    public Vector2 padding = Vector2.zero;
     public bool repositionNow;
     public OnReposition onReposition;
 
@@ -479,9 +475,9 @@ public class UITable : MonoBehaviour
         {
             if (!child.gameObject.activeSelf) continue;
             Vector2 size = Size(child);
-            child.localPosition = new Vector3(x + padding.x, y - padding.y, child.localPosition.z);
-            x += size.x + padding.x * 2f;
-            rowHeight = Mathf.Max(rowHeight, size.y + padding.y * 2f);
+            child.localPosition = new Vector3(x, y, child.localPosition.z);
+            x += size.x;
+            rowHeight = Mathf.Max(rowHeight, size.y);
             if (columns > 0 && ++column >= columns)
             {
                 column = 0;
@@ -511,7 +507,6 @@ public class UICenterOnChild : MonoBehaviour
     public delegate void OnCenterCallback(GameObject centeredObject);
 
     public OnCenterCallback onCenter;
-    public GameObject centeredObject;
 
     /// <summary>Centres on the first active child.</summary>
     public void Recenter(bool immediate)
@@ -530,7 +525,6 @@ public class UICenterOnChild : MonoBehaviour
     {
         UIScrollView view = GetComponentInParent<UIScrollView>();
         if (view != null) view.MoveTo(view.transform.InverseTransformPoint(target.position));
-        centeredObject = target.gameObject;
-        if (onCenter != null) onCenter(centeredObject);
+        if (onCenter != null) onCenter(target.gameObject);
     }
 }

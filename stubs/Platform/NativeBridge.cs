@@ -1,9 +1,10 @@
 // Stand-in for the game's native platform plug-in (the Android/iOS side behind ApiManager, with the
 // Facebook SDK, the store's billing, mail and store rating). It answers as a plain stand-in: the
 // installed app's version code is a setting; an alert, a share, a mail and a rating request are kept
-// and written to standard output; sign-in always succeeds with an id made for this install; a
-// purchase answers unpaid unless a test sets Paid. Answers reach the game as the plug-in sends them,
-// with UnitySendMessage(object, method, text): at the next frame, to the named object's method.
+// and written to standard output; sign-in always succeeds with an id made for this install; there
+// are no friends' profiles or pictures; a purchase answers unpaid unless a test sets Paid. Answers
+// reach the game as the plug-in sends them, with UnitySendMessage(object, method, text): at the
+// next frame, to the named object's method.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,17 +57,11 @@ public static class NativeBridge
         Request("share");
     }
 
-    /// <summary>Answers OnFacebookUser with the user's profile as JSON: id, name, icon.</summary>
-    public static void FacebookUser(string facebookId)
-    {
-        UnitySendMessage(Receiver, "OnFacebookUser", "{\"id\":\"" + facebookId + "\",\"name\":\"Player " + facebookId + "\",\"icon\":\"\"}");
-    }
+    /// <summary>Holds no friends' profiles: the request goes unanswered.</summary>
+    public static void FacebookUser(string facebookId) { }
 
-    /// <summary>Answers OnFacebookImage with the user's picture as JSON: userId, url.</summary>
-    public static void FacebookImage(string facebookId)
-    {
-        UnitySendMessage(Receiver, "OnFacebookImage", "{\"userId\":\"" + facebookId + "\",\"url\":\"\"}");
-    }
+    /// <summary>Holds no pictures: the request goes unanswered.</summary>
+    public static void FacebookImage(string facebookId) { }
 
     /// <summary>Answers OnPaySuccess or OnPayFailed with the product's buy key.</summary>
     public static void PayInApp(string buyKey)
