@@ -29,7 +29,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
     private bool mIsFirstGoldHit;
 
     /// <summary>
-    /// The same message names are used to register in AfterShowUI and to remove in BeforeCloseUI; a
+    /// The same message names are used to register in Init and to remove in BeforeCloseUI; a
     /// new list is built on each read.
     /// </summary>
     private List<string> MessageList

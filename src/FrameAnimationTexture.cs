@@ -32,6 +32,17 @@ public class FrameAnimationTexture : MonoBehaviour
     void Start()
     {
         _uiTexture = gameObject.GetComponent<UITexture>();
+
+        if (_isAutoPlay)
+        {
+            StartCoroutine(AutoPlay());
+        }
+    }
+
+    IEnumerator AutoPlay()
+    {
+        yield return StartCoroutine(LoadRes());
+        StartPlay();
     }
 
     /// <summary>

@@ -23,9 +23,9 @@ public class WheelManager : AppView
             item.Stop();
         }
 
+        // During free spins no sound is stopped here.
         if (RecordMgr.IsCurrFreespin)
         {
-            MusicMgr.StopSoundEffect("pkg_sound_scene/respin_freespin_run", true);
         }
         else
         {

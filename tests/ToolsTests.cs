@@ -133,4 +133,30 @@ public class ToolsTests
         Engine.Run(0.7f);
         Assert.Equal(Vector3.zero, target.localEulerAngles);
     }
+
+    [Fact]
+    public void TestLoadLoadsItsPrefabFromTheUiBundle()
+    {
+        GameRun.Start(GameRun.NewData());
+        Assert.True(GameRun.RunToLobby());
+        Attach("TestLoad");
+        Button("Load");
+        Engine.Run(0.5f);
+        Assert.Contains(GameRun.Log, l => l.StartsWith("Log: UI_Vip was loaded successfully"));
+        Assert.NotNull(GameObject.Find("UI_Vip(Clone)"));
+    }
+
+    [Fact]
+    public void FrameAnimationTexturePlaysItsFramesOnItsOwn()
+    {
+        GameRun.Start(GameRun.NewData());
+        Assert.True(GameRun.RunToLobby());
+        UITexture texture = Attach("UITexture, FrameAnimationTexture(_picName=pkg_image_ui/coin, _picCount=2, _animTime=0.5)").GetComponent<UITexture>();
+        Engine.Run(0.3f);
+        Assert.Equal("coin1", texture.mainTexture.name);
+        Engine.Run(0.5f);
+        Assert.Equal("coin2", texture.mainTexture.name);
+        Engine.Run(0.5f);
+        Assert.Equal("coin1", texture.mainTexture.name);
+    }
 }

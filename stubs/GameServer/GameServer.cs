@@ -85,16 +85,17 @@ public sealed class GameServer : IDisposable
             {
                 TcpClient client = mListener.AcceptTcpClient();
                 lock (this) mClients.Add(client);
-                new Thread(() => Serve(client.GetStream())) { IsBackground = true }.Start();
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
         catch (Exception) { }
     }
 
-    void Serve(Stream stream)
+    void Serve(TcpClient client)
     {
         try
         {
+            Stream stream = client.GetStream();
             ByteBuffer packet;
             while ((packet = NetworkManager.ReadPacket(stream)) != null)
             {

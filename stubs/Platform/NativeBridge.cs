@@ -1,7 +1,7 @@
 // Stand-in for the game's native platform plug-in (the Android/iOS side behind ApiManager, with the
 // Facebook SDK, the store's billing, mail and store rating). It answers as a plain stand-in: the
 // installed app's version code is a setting; an alert, a share, a mail and a rating request are kept
-// and written to standard output; sign-in always succeeds with an id made for this install; there
+// and written to standard output; sign-in always succeeds with an id made once per run; there
 // are no friends' profiles or pictures; a purchase answers unpaid unless a test sets Paid. Answers
 // reach the game as the plug-in sends them, with UnitySendMessage(object, method, text): at the
 // next frame, to the named object's method.

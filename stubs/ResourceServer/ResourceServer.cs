@@ -23,12 +23,13 @@ public sealed class ResourceServer : IDisposable
     readonly TcpListener mListener;
     readonly string mRoot;
 
-    /// <summary>The PEM file of the certificate authority that signs the https answers.</summary>
+    /// <summary>The PEM file of the certificate authority that signs the https answers; removed when the process ends.</summary>
     public static readonly string CertificateFile = Path.Combine(Path.GetTempPath(), "resource-server-" + Environment.ProcessId + ".pem");
 
     static ResourceServer()
     {
         File.WriteAllText(CertificateFile, sAuthority.ExportCertificatePem());
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(CertificateFile);
     }
 
     /// <summary>The authority's own certificate when host is null, else one for host signed by it.</summary>
