@@ -70,6 +70,36 @@ public class ResourceUpdateTests
     }
 
     [Fact]
+    public void NewFileInASubfolderIsDownloadedAtTheNextStartAfterAnUnfinishedUpdate()
+    {
+        string original = File.ReadAllText(GameRun.ServerVersionFile);
+        MyVersionInfo server = JsonUtility.FromJson<MyVersionInfo>(original);
+        server.mList.Add(new MyVersionItem { mName = "extra/pkg_extra", mMd5 = Md5("extra") });
+        File.WriteAllText(GameRun.ServerVersionFile, JsonUtility.ToJson(server));
+        string served = Path.Combine(Served, "extra", "pkg_extra");
+        try
+        {
+            string data = GameRun.NewData();
+            string local = Path.Combine(data, AppConst.AppName, "extra", "pkg_extra");
+            var titles = new List<string>();
+            GameRun.Start(data, titles);
+            Assert.True(Engine.RunUntil(() => titles.Contains("Updating:1/1"), 20f));
+            Assert.False(File.Exists(local));
+
+            Directory.CreateDirectory(Path.GetDirectoryName(served));
+            File.WriteAllText(served, "extra");
+            Assert.Equal(new List<string> { "Updating:1/1" }, Start(data));
+            Assert.Equal("extra", File.ReadAllText(local));
+            Assert.Equal(Md5("extra"), Local(data).FindItem("extra/pkg_extra").mMd5);
+        }
+        finally
+        {
+            File.WriteAllText(GameRun.ServerVersionFile, original);
+            if (File.Exists(served)) File.Delete(served);
+        }
+    }
+
+    [Fact]
     public void LobbyCellDownloadsItsMachineOnClickAndOffersItAgainAfterAFailure()
     {
         string data = GameRun.NewData();

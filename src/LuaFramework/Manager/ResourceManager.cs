@@ -149,7 +149,7 @@ namespace LuaFramework.Manager
 
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
-                file = "file:://" + file;
+                file = "file:///" + file;
             }
 
             using (WWW www = new WWW(file))
@@ -161,7 +161,7 @@ namespace LuaFramework.Manager
                     string path = Util.DataPath + "section.version";
                     if (Application.platform == RuntimePlatform.WindowsEditor)
                     {
-                        path = "file:://" + path;
+                        path = "file:///" + path;
                     }
 
                     LoadMgr.LocalLoad(path, (LoadManager.LoadParam param) =>
@@ -394,7 +394,11 @@ namespace LuaFramework.Manager
                 if (mCurVersionInfo.FindItem(serverI.mName) == null && IsInDataPath(serverI.mName))
                 {
                     needDownFiles.Add(serverI.mName);
-                    mCurVersionInfo.mList.Add(serverI);
+                    //下载完成后SaveLocalVersion才记下服务器的MD5
+                    MyVersionItem newItem = new MyVersionItem();
+                    newItem.mName = serverI.mName;
+                    newItem.mMd5 = string.Empty;
+                    mCurVersionInfo.mList.Add(newItem);
                     isUpdateInfo = true;
                 }
             }
@@ -478,7 +482,7 @@ namespace LuaFramework.Manager
             switch (data.evName)
             {
                 case ConstEvent.UpdateDownload:
-                    string file = Path.GetFileName(data.evParam.ToString());
+                    string file = data.evParam.ToString().Substring(Util.DataPath.Length);
                     alreadyDownloadFiles.Add(file);
                     facade.SendMessageCommand(ConstEvent.UpdateDownload, 0.2f+0.8f * alreadyDownloadFiles.Count / needDownFiles.Count);
                     SaveLocalVersion(file);
@@ -623,7 +627,7 @@ namespace LuaFramework.Manager
         private void Update()
         {
             LoadWWW mLoadWWW = null;
-            for (int i = 0; i < m_DownloadingWWWs.Count; i++)
+            for (int i = m_DownloadingWWWs.Count - 1; i >= 0; i--)
             {
                 mLoadWWW = m_DownloadingWWWs[i];
                 if(mLoadWWW.mWWW.error != null || (mLoadWWW.mWWW.isDone && !IsInDataPath(mLoadWWW.mAbName)))
@@ -642,9 +646,10 @@ namespace LuaFramework.Manager
                 }
                 if(mLoadWWW.mWWW.isDone)
                 {
-                    FileStream fs = File.Create(Util.DataPath + mLoadWWW.mAbName);
-                    fs.Write(mLoadWWW.mWWW.bytes, 0, mLoadWWW.mWWW.bytes.Length);
-                    fs.Close();
+                    using (FileStream fs = File.Create(Util.DataPath + mLoadWWW.mAbName))
+                    {
+                        fs.Write(mLoadWWW.mWWW.bytes, 0, mLoadWWW.mWWW.bytes.Length);
+                    }
                     if (mCurVersionInfo != null && mServerVersionInfo != null)
                     {
                         SaveLocalVersion(mLoadWWW.mAbName);
