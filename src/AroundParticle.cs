@@ -81,6 +81,11 @@ public class AroundParticle : MonoBehaviour {
 
     private void OnFinished()
     {
+        // With no points there is no next corner, and the target keeps tweening in place.
+        if (posList.Count == 0)
+        {
+            return;
+        }
         currIndex++;
         if (currIndex == posList.Count)
         {

@@ -28,7 +28,6 @@ public class DoTweenTest : MonoBehaviour
 						if (!isTrue) {
 								return;
 						}
-						isTrue = false;
 						float du = float.Parse (duration);
 						Vector3 strength = new Vector3 (float.Parse (this.strength), 0, 0);
 						int vi = int.Parse (vibrato);
@@ -41,6 +40,8 @@ public class DoTweenTest : MonoBehaviour
                         
                         DG.Tweening.Tweener t = ShortcutExtensions.DOPunchRotation (Target, strength,du,vi,el);
                         TweenSettingsExtensions.SetEase(t, (Ease)int.Parse (easeType));
+                        // Cleared once every field has parsed, so bad text leaves the button working.
+                        isTrue = false;
                         TweenSettingsExtensions.OnComplete(t, callBack);
 
 		

@@ -53,6 +53,8 @@ public class FrameAnimationSprite : MonoBehaviour
         _curCount = 0;
         UpdateFrame();
         // The first frame shows immediately, and each later frame follows after _animTime seconds.
+        // A running play is cancelled first, so a restart does not add a second repeat.
+        CancelInvoke("UpdateFrame");
         InvokeRepeating("UpdateFrame", _animTime, _animTime);
     }
     void UpdateFrame()

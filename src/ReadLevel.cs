@@ -47,8 +47,8 @@ public class ReadLevel : MonoBehaviour
 								return;
 						}
 			
-				} catch (Exception) {
-					
+				} catch (Exception e) {
+						Debug.LogError (e.Message);
 						return;
 				}
 

@@ -16,7 +16,7 @@ public class TestScreenshot : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.A))
         {
             Debug.Log(Application.dataPath);
-            CaptureCamera(new Rect(0, 0, 1000, 500));
+            Destroy(CaptureCamera(new Rect(0, 0, 1000, 500)));
         }
     }
 

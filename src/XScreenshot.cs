@@ -71,6 +71,7 @@ public class XScreenshot : MonoBehaviour
 
             // 最后将这些纹理数据，成一个png图片文件
             byte[] bytes = screenShot.EncodeToPNG();
+            GameObject.Destroy(screenShot);
             // Path, name and index are joined with no separator, so m_strSavePath must end with
             // '/'. For example "Shots/" gives "Shots/Screenshot-0.png".
             string filename = string.Format("{0}{1}{2}.png", m_strSavePath, m_strScreenshotName, m_dwScreenshotIndex);

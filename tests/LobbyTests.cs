@@ -111,4 +111,29 @@ public class LobbyTests
         Assert.Null(GameObject.Find("GUI/Camera/NotRegistered"));
         Assert.Contains("Error: 窗口没有注册：NotRegistered", GameRun.Log);
     }
+
+    [Fact]
+    public void AWindowShownTwiceBeforeItsLoadOpensOnce()
+    {
+        GameRun.EnterLobby(GameRun.NewData());
+        var shown = new List<UIManager.UINode>();
+        UIManager.Instance.RegisterUI<ProbeView>("Probe", "PointPrefab");
+
+        UIManager.Instance.ShowUIOld("Probe", UIDepthType.Default, false, shown.Add);
+        UIManager.Instance.ShowUIOld("Probe", UIDepthType.Default, false, shown.Add);
+        UIManager.Instance.ShowUI("PointPrefab", UIDepthType.Default, null);
+        UIManager.Instance.ShowUI("PointPrefab", UIDepthType.Default, null);
+        Engine.Run(0.5f);
+
+        Assert.Equal(2, shown.Count);
+        Assert.Same(shown[0], shown[1]);
+        Assert.True(shown[0].IsOpen);
+        var windows = new List<string>();
+        foreach (Transform child in GameObject.Find("GUI/Camera").transform)
+        {
+            windows.Add(child.name);
+        }
+        Assert.Single(windows, "Probe");
+        Assert.Single(windows, "PointPrefab");
+    }
 }

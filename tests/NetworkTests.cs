@@ -267,4 +267,10 @@ public class NetworkTests
         Net.SendConnect();
         Assert.True(Engine.RunUntil(() => rec.Bodies<object>("DispatchMessage").Last().Equals(Protocal.Exception), 20f));
     }
+
+    [Fact]
+    public void BigEndianFloatHasItsBytesSwapped()
+    {
+        Assert.Equal(new byte[] { 0x3F, 0xC0, 0, 0 }, System.BitConverter.GetBytes(Converter.GetBigEndian(1.5f)));
+    }
 }

@@ -162,4 +162,14 @@ public class StartTests
         Assert.Equal(System.Environment.CurrentManagedThreadId, thread);
         Assert.Equal(File.ReadAllText(GameRun.ServerVersionFile), File.ReadAllText(target));
     }
+
+    [Fact]
+    public void MusicManagerReachedBeforeTheStartHasItsSource()
+    {
+        Engine.Reset();
+
+        MusicManager.Instance.PlayBacksound("pkg_sound_common/bg_main", false);
+
+        Assert.NotNull(MusicManager.Instance.GetComponent<AudioSource>());
+    }
 }

@@ -55,7 +55,7 @@ namespace LuaFramework {
         {
             if (BitConverter.IsLittleEndian)
             {
-                return swapByteOrder((int)value);
+                return BitConverter.Int32BitsToSingle(swapByteOrder(BitConverter.SingleToInt32Bits(value)));
             }
             return value;
         }

@@ -41,7 +41,10 @@ namespace LuaFramework.Manager
             {
                 if (_instance == null)
                 {
-                    _instance = new MusicManager();
+                    // A component lives on a GameObject; Start runs here too so the music source
+                    // is there before the first frame.
+                    _instance = new GameObject("MusicManager").AddComponent<MusicManager>();
+                    _instance.Start();
                 }
                 return _instance;
             }

@@ -149,12 +149,19 @@ namespace LuaFramework.Manager
                 //C#协程调用
                 CreateUINode(uiName, depth, (UINode uiNode) =>
                 {
-                    // Runs after the asynchronous load. Callers must not show the same name again
-                    // before this point: a second load would reach Add with an existing key, and
-                    // Dictionary.Add throws on that.
+                    // Runs after the asynchronous load. When the same name was shown again before
+                    // this point, the first load's node is kept and this copy is destroyed.
                     if (uiNode != null)
                     {
-                        mUINodeDict.Add(uiName, uiNode);
+                        if (mUINodeDict.ContainsKey(uiName))
+                        {
+                            Destroy(uiNode.gameObject);
+                            uiNode = mUINodeDict[uiName];
+                        }
+                        else
+                        {
+                            mUINodeDict.Add(uiName, uiNode);
+                        }
                         // A preloaded node is registered but stays inactive and Closed until a
                         // later show.
                         if (!isPreload)
@@ -220,6 +227,13 @@ namespace LuaFramework.Manager
                 if (uiNode == null)
                 {
                     Debug.LogError("创建新的UINode为空：" + uiName);
+                    return;
+                }
+                if (mUINodeDict.ContainsKey(uiName))
+                {
+                    // Shown again before the first load finished: the first node is kept.
+                    Destroy(uiNode.gameObject);
+                    ShowNode(mUINodeDict[uiName], depth, callback, isPreload);
                     return;
                 }
                 uiNode.View = uiNode.gameObject.AddComponent(register.Key) as IUIView;
