@@ -75,7 +75,8 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             if (index - 1 < this._gateList.Count)
             {
                 string id = "UI_Center_Cell_" + this._gateList[index - 1]._baseInfo.idx;
-                GameObject prefab = this.FindPreloadPrefab(id);
+                // A gate whose cell was not preloaded shows the coming-soon cell.
+                GameObject prefab = this.FindPreloadPrefab(id) ?? this.FindPreloadPrefab("UI_Center_Cell_comingsoon");
                 GameObject cellObj = Util.AddChild(this._ui._table._uiTable.gameObject, prefab);
                 cellObj.SetActive(true);
                 // Pointing every drag area at the table's scroll view lets a drag that starts on a
@@ -103,7 +104,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             if (index < this._gateList.Count)
             {
                 string id = "UI_Center_Cell_" + this._gateList[index]._baseInfo.idx;
-                GameObject prefab = this.FindPreloadPrefab(id);
+                GameObject prefab = this.FindPreloadPrefab(id) ?? this.FindPreloadPrefab("UI_Center_Cell_comingsoon");
                 GameObject cellObj = Util.AddChild(this._ui._table._uiTable.gameObject, prefab);
                 cellObj.SetActive(true);
                 UIDragScrollView[] componentsInChildren = cellObj.GetComponentsInChildren<UIDragScrollView>(true);

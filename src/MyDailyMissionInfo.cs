@@ -161,7 +161,7 @@ public class MyDailyMissionInfo
     {
         foreach (MyDailyMissionItem info in _missionList)
         {
-            if (info != null && info._isFinish && !info._isGetReward)
+            if (info != null && info._baseInfo != null && info._isFinish && !info._isGetReward)
             {
                 info._isGetReward = true;
 

@@ -88,10 +88,11 @@ public class MyDailyMissionItem
 					progress = 1;
 				break;
 			default:
-				// A requireCondition of zero gives infinity, which is then clamped to 1.
+				// A requireCondition of zero gives infinity, or NaN with no progress, which is then
+				// clamped to 1.
 				progress = 1.0f * _curProgress / _baseInfo.requireCondition;
 
-				if (progress > 1)
+				if (progress > 1 || float.IsNaN(progress))
 				{
 					progress = 1;
 				}

@@ -254,9 +254,9 @@ public class OWTableView : MonoBehaviour
                 break;
             
             var prefab = LuaFramework.Manager.UIManager.Instance.LoadPrefabSync(nameObj.ToString());
-            LuaFramework.Util.AddChild(_uiTable.gameObject, prefab);
+            GameObject cellObj = LuaFramework.Util.AddChild(_uiTable.gameObject, prefab);
 
-            OWTableViewCell cell = prefab.AddComponent<OWTableViewCell>();
+            OWTableViewCell cell = cellObj.AddComponent<OWTableViewCell>();
 
             if(cell == null)
                 break;
@@ -264,16 +264,16 @@ public class OWTableView : MonoBehaviour
             // Cell indices therefore start at 1.
             cell.Index = i;
             _cellList.Add(cell);
-            mLuaCellObj.Call(i, prefab);
+            mLuaCellObj.Call(i, cellObj);
         }
 
         if (_direction == OWTableViewDirection.Horizontal)
         {
             if (_row > 0)
             {
-                // For example, 7 cells in 2 rows gives 7/2 + 7%2 = 4 columns. If _row is 0 or
-                // less, the column count is set to 0.
-                _uiTable.columns = _cellList.Count / _row + _cellList.Count % _row;
+                // Rounds up: for example, 8 cells in 3 rows gives (8 + 2) / 3 = 3 columns. If _row
+                // is 0 or less, the column count is set to 0.
+                _uiTable.columns = (_cellList.Count + _row - 1) / _row;
             }
             else
             {
@@ -325,7 +325,7 @@ public class OWTableView : MonoBehaviour
         {
             if (_row > 0)
             {
-                _uiTable.columns = _cellList.Count / _row + _cellList.Count % _row;
+                _uiTable.columns = (_cellList.Count + _row - 1) / _row;
             }
             else
             {

@@ -199,8 +199,8 @@ public class PigView : AppView,IUIView
         if (isChange)
         {
         // On the last frame the tap starts the break instead of advancing. With texCount 5, taps
-        // advance index 0 to 4 and the fifth further tap breaks. If loading has not finished,
-        // index can pass the loaded count and the lookup throws.
+        // advance index 0 to 4 and the fifth further tap breaks. A frame not loaded yet is not
+        // shown, but the tap still counts.
         if (index == texCount - 1)
         {
             // Cleared first so further taps during the break are ignored.
@@ -212,7 +212,10 @@ public class PigView : AppView,IUIView
             MusicMgr.PlaySoundEffect("pkg_sound_common/pig_split");
             StartCoroutine(WaitAndWait());
             index++;
-            texPigAnimation.mainTexture = texAnimationList[index];
+            if (index < texAnimationList.Count)
+            {
+                texPigAnimation.mainTexture = texAnimationList[index];
+            }
         }
         }
         else

@@ -162,6 +162,11 @@ public class RateUsView : AppView , IUIView
                 CloseUI();
                 break;
             case "submit":
+                // A submit while the closing tween runs grants nothing more.
+                if (mIsClose)
+                {
+                    break;
+                }
                 PlayerInfoManager.Instance.PlayerInfo.mSliderInfo.Index = mIndex;
                 // Index 3 or 4 means four or five stars, which opens the store prompt.
                 if (PlayerInfoManager.Instance.PlayerInfo.mSliderInfo.Index >= 3)

@@ -138,9 +138,8 @@ public class SignView : AppView, IUIView
         // For example, a base of 1000 with dailyBonus 1.5 gives a target of 1500, and 1500 / 30 =
         // 50 per frame.
         tweenTarget = (int)(baseCount * DataMgr.GetVipItem(vip).dailyBonus);
-        // If tweenTarget is below 30 the step is 0. The count would then never pass the target,
-        // and collect would stay disabled.
-        tweenStep = tweenTarget / 30;
+        // Below 30 the step is 1, so the count still passes the target and collect is enabled.
+        tweenStep = System.Math.Max(1, tweenTarget / 30);
         totalLabel.text = "0";
         isClose = false;
         Util.AddClick(this.collectBtn, this.OnClickCollect, "collect");

@@ -45,6 +45,10 @@ public class SliderView:MonoBehaviour, OWTableViewDelegate
         // depth.
         this.mPanelSlider.depth = depth + 1;
         this.mMaskPanel.depth = depth + 2;
+        foreach (GameObject obj in this.pointsList)
+        {
+            UnityEngine.Object.Destroy(obj);
+        }
         this.pointsList.Clear();
         this.GeneratePoints();
         this.ClearDragScroll(false);

@@ -203,6 +203,7 @@ public class StoreView : AppView, IUIView
 				EventDelegate.Add(_uiStore._tweenScale.onFinished, OnTweenFinish);
 				_uiStore._tweenScale.PlayReverse();
 			}
+				CancelInvoke("StartAnimation");
 				_selectStoreItem = null;
 				break;
 			case "buy":

@@ -53,6 +53,11 @@ public class UICenter : MonoBehaviour
 		mIsGoldAnim = true;
 		mCurGold = long.Parse(Util.RevertComma(_labelCoin.text));
 		mGoldAnimStep = (PlayerInfoManager.Instance.PlayerInfo.Gold - mCurGold) / 30;
+		// A change of fewer than 30 coins steps by one coin, so the label still reaches the balance.
+		if (mGoldAnimStep == 0)
+		{
+			mGoldAnimStep = System.Math.Sign(PlayerInfoManager.Instance.PlayerInfo.Gold - mCurGold);
+		}
 
 		if (mGoldAnimStep != 0)
 		{

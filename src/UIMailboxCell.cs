@@ -27,8 +27,7 @@ public class UIMailboxCell : OWTableViewCell
     {
         mailInfo = info;
         callBack = callback;
-        // Only tournament mail fills rewardInfo; for code mail it keeps whatever a previous Init
-        // set, or stays null on a fresh cell.
+        // Every mail's rewardInfo carries its reward; tournament mail also names the rank.
         switch ((MailType)info.type)
         {
             case MailType.MAIL_TYPE_TOURNAMENT:
@@ -38,6 +37,7 @@ public class UIMailboxCell : OWTableViewCell
                 descLabel.text = string.Format(info.content, "[00fffc]" + LuaFramework.Util.GenerateRankStr(rewardInfo.rank) + "[-]");
                 break;
             case MailType.MAIL_TYPE_CODE:
+                rewardInfo = JsonUtility.FromJson<Data.RewardInfo>(mailInfo.rewardInfo);
                 break;
         }
         coinsLabel.text = LuaFramework.Util.ConvertToFormatWithOut(rewardInfo.tourReward);

@@ -111,4 +111,38 @@ public class LobbyTests
         Assert.Null(GameObject.Find("GUI/Camera/NotRegistered"));
         Assert.Contains("Error: 窗口没有注册：NotRegistered", GameRun.Log);
     }
+
+    [Fact]
+    public void CoinLabelFollowsGoldChangesBelowThirtyCoins()
+    {
+        GameRun.EnterLobby(GameRun.NewData());
+        PlayerInfo player = PlayerInfoManager.Instance.PlayerInfo;
+        player.AddGold(20);
+        AppFacade.Instance.SendMessageCommand("gold", string.Empty);
+        Engine.Run(2f);
+        Assert.Equal("15,020", Text("coins"));
+        player.UseGold(25);
+        Engine.Run(2f);
+        Assert.Equal("14,995", Text("coins"));
+    }
+
+    [Fact]
+    public void TableBuildsAGateAddedAfterThePreloadScriptCellsUnderItAndRoundsColumnsUp()
+    {
+        GameRun.EnterLobby(GameRun.NewData());
+        OWTableView table = GameObject.Find(Center + "machines").GetComponent<OWTableView>();
+        PlayerInfoManager.Instance.PlayerInfo._gateInfo.GetSortList().Add(new MyGateItem { _baseInfo = new Gate { idx = 99, sortOrder = 99 } });
+        table._row = 3;
+        table.UpdateTable(true);
+        Assert.Equal(DataManager.Instance.GateArray.Length + 3, table._cellList.Count);
+        Assert.Equal("UI_Center_Cell_comingsoon(Clone)", table._cellList[table._cellList.Count - 2].name);
+        Assert.Equal((table._cellList.Count + 2) / 3, table._uiTable.columns);
+
+        var lua = (LuaInterface.LuaState)typeof(LuaManager).GetField("lua", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua));
+        lua.DoString("TableProbe = {} function TableProbe.name(i) if i < 2 then return 'PointPrefab' end return nil end function TableProbe.obj(i, go) end");
+        table.Init(lua.GetFunction("TableProbe.name"), lua.GetFunction("TableProbe.obj"));
+        table.UpdateTable(true);
+        Assert.Equal(2, table._cellList.Count);
+        Assert.All(table._cellList, cell => Assert.Same(table._uiTable.transform, cell.transform.parent));
+    }
 }

@@ -159,6 +159,17 @@ public class NetworkTests
         Assert.True(Engine.RunUntil(() => Request<TotalMailResp>("TotalMail", new TotalMail { udid = Me }, GameRun.GameServer.Port).mails.Count == 0, 20f));
     }
 
+    [Fact]
+    public void MailboxShowsTheRewardOfACodeMail()
+    {
+        StartInLobby();
+        Assert.True(Engine.RunUntil(() => Util.NetAvailable, 20f));
+        Engine.Run(1f);
+        DataManager.Instance.GetMailInfos().Add(new MailInfo { mailId = "code1", type = 2, content = "A gift", rewardInfo = "{\"tourReward\":\"50\",\"rank\":0}" });
+        Click("GUI/Camera/UI_Center/mail");
+        Assert.Equal("50", Cells().Single().coinsLabel.text);
+    }
+
     static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;

@@ -73,6 +73,10 @@ public class PopupTests
     {
         string data = GameRun.NewData();
         ToLobby(data);
+        // A second Init keeps one dot per item.
+        GameObject.Find(Points).transform.parent.GetComponent<SliderView>().Init(GameObject.Find("GUI/Camera/UI_Center/machines").GetComponent<OWTableView>()._uiPanel.depth);
+        Engine.Step();
+        Assert.Equal(2, GameObject.Find(Points).transform.childCount);
         Assert.Equal(0, LitPoint());
         Engine.Run(5f);
         Assert.Equal(1, LitPoint());

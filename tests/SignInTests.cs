@@ -61,6 +61,20 @@ public class SignInTests
         Assert.Equal(2, Player.mSignInfo.SignTimes);
     }
 
+    [Fact]
+    public void ARewardBelowThirtyCoinsCountsUpAndIsCollected()
+    {
+        Assert.True(StartUntil(null, "UILogin"), string.Join("\n", GameRun.Log));
+        Player.mSignInfo.mSignInfo.rewardList[0] = 20;
+        Click("UILogin/content/guest_btn");
+
+        Assert.True(Engine.RunUntil(() => Ui("UI_Sign/sign/button/collect_btn") != null, 10f));
+        Assert.Equal("20", Text("UI_Sign/sign/reward/total/Label"));
+        Click("UI_Sign/sign/button/collect_btn");
+        Assert.True(Engine.RunUntil(() => Ui("UI_Sign") == null, 5f));
+        Assert.Equal(15020, Player.Gold);
+    }
+
     [Theory]
     [InlineData(0, null)]
     [InlineData(1, "2,000")]

@@ -173,6 +173,24 @@ public class StoreTests
     }
 
     [Fact]
+    public void StoreClosedRightAfterASelectAndPigTappedBeforeItsFramesLoadRaiseNothing()
+    {
+        ToLobby();
+        Click("GUI/Camera/UI_Center/buy");
+        Click(Store + "_itemList[0]/_btnBg", 0.1f);
+        Click(Store + "close");
+        Assert.False(Shown(Store));
+
+        NativeBridge.Paid = true;
+        Click("GUI/Camera/UI_Center/pig");
+        GameObject.Find(Pig + "break/breaknow_btn").SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        Assert.True(Engine.RunUntil(() => !Shown(Pig + "saved"), 5f));
+        for (int i = 0; i < 4; i++) GameObject.Find(Pig + "pig_animation/pig_static").SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        Assert.True(Engine.RunUntil(() => Shown(Pig + "close_btn"), 5f));
+        Assert.DoesNotContain(GameRun.Log, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void VipPointsRaiseOneLevelPerCallAndCarryTheRest()
     {
         ToLobby();
