@@ -131,9 +131,12 @@ public class BigWinView : AppView, IUIView
             this.tweenBottom.SetActive(true);
             MusicMgr.PlaySoundEffect("pkg_sound_scene/GoldFromSky");
             this.tweenTarget = PlayerInfoManager.Instance.PlayerInfo._gateInfo.BigWinCoins;
-            // Integer division: 3,000 coins gives a step of 100. A total under 30 gives a step of
-            // 0, so the value never moves and the count-up only ends on a tap.
+            // Integer division: 3,000 coins gives a step of 100. A total under 30 steps by 1.
             this.tweenStep = this.tweenTarget / 30L;
+            if (this.tweenStep < 1L)
+            {
+                this.tweenStep = 1L;
+            }
             this.tweenCurValue = 0L;
             this.isTweenGold = true;
         }
@@ -191,6 +194,7 @@ public class BigWinView : AppView, IUIView
             this.isTweenGold = false;
             // Also reached when the total is zero, or after a tap jumps cur to the target.
             base.StartCoroutine(this.WaitCanStop());
+            MusicMgr.StopSoundEffect("pkg_sound_common/coins_roll_normal", false);
         }
     }
 

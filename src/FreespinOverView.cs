@@ -164,6 +164,7 @@ public class FreespinOverView : AppView, IUIView
         {
             isTweenGold = false;
             StartCoroutine(WaitCanStop());
+            MusicMgr.StopSoundEffect("pkg_sound_common/coins_roll_normal");
             return;
         }
 

@@ -8,19 +8,19 @@ public class GamePaytable{
 	static Data.Section mSection=null;
 	static LuaFramework.Manager.RecordManager mRecordMgr=null;
 	/// <summary>
-	/// Keyed by the outcome list as text. It is never cleared, so entries from earlier runs,
-	/// including other levels, stay and are printed again on later runs.
+	/// Keyed by the outcome list as text. Cleared at the start of each run, so only the current
+	/// level's cases are printed.
 	/// </summary>
 	static System.Collections.Generic.Dictionary<string,long> testCaseResult=new System.Collections.Generic.Dictionary<string, long>();
 	/// <summary>
-	/// Level ids without a case list give an empty list, so only the level name is logged, followed
-	/// by whatever earlier runs left in testCaseResult.
+	/// Level ids without a case list give an empty list, so only the level name is logged.
 	/// </summary>
 	public static void RunGameCase (Data.Section section,LuaFramework.Manager.RecordManager record)
 	{
 		
 		mRecordMgr=record;
 		mSection=section;
+		testCaseResult.Clear();
 
 		// Each inner list holds one symbol id per wheel, in wheel order.
 		System.Collections.Generic.List<System.Collections.Generic.List<int>> testList=GetSectionList();
@@ -33,7 +33,7 @@ public class GamePaytable{
 		sbStr.Append("关卡名："+section.name+"\n");
 		int index=1;
 		// Dictionary order here is insertion order in practice, so the numbering follows the order
-		// the cases were first added across runs, not this run's case order.
+		// the cases were first added in this run.
 		foreach(System.Collections.Generic.KeyValuePair<string,long> pair in testCaseResult)
 		{
 			sbStr.Append(index+"==="+">"+pair.Key+" :"+pair.Value+"\n");

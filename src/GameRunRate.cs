@@ -46,6 +46,7 @@ public class GameRunRate{
 		freespinTimes=0;
 		freespinWinCount=0;
 		bonusCount=0;
+		bonusWinBet=0;
 		bonusWinRate=0;
 		freespinWin=0;
 		// Free spins do not raise totalCost, so the number of iterations is actualRound, which is
@@ -59,9 +60,8 @@ public class GameRunRate{
 		System.Text.StringBuilder sbStr=new System.Text.StringBuilder();
 
 		sbStr.Append("关卡名："+section.name+"\n");
-		// This line prints totleRound under a label of its own. The count of winning spins is
-		// totalWinCount.
-		sbStr.Append("赢钱次数："+totleRound+"\n");
+		// The count of winning spins.
+		sbStr.Append("赢钱次数："+totalWinCount+"\n");
 		sbStr.Append("实际次数："+actualRound+"\n");
 		// Pays are scaled by 10 per unit bet, so dividing by totleRound*10 gives the return per
 		// paid spin. Example: totalWin 1,800,000 over 200,000 rounds gives 0.9. Non-matching spins
@@ -96,8 +96,8 @@ public class GameRunRate{
 			float rate=1f*paytableRateDict[pair.Key]/(actualRound*10);
 			sbStr.Append(pair.Key+" : "+pair.Value+"    countRate:"+((decimal)(((float)pair.Value)/(float)actualRound)).ToString()+"    payRate:"+rate+"\n");
 		}
-		// bonusWinRate is reset but never accumulated, so this column always shows 0. bonusWinBet
-		// holds the sum instead, and it is never reset between runs.
+		// The bonus spins' return per actual spin, on the same x10 scale as payRate.
+		bonusWinRate=1f*bonusWinBet/(actualRound*10);
 		sbStr.Append("bonus:     "+bonusCount+"   "+((float)bonusCount/(float)actualRound)+"        "+bonusWinRate+"\n");
 		// freespinCount and freespinRate are not reset or used.
 		sbStr.Append("freespin:     "+freespinWinCount+"   "+((float)freespinWinCount/(float)actualRound)+"        "+freespinWin+"\n");

@@ -120,7 +120,7 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
                     }
 
                     // Profile and image requests are only sent for ids not cached yet. Empty ids
-                    // and "-1" are skipped for the profile request here.
+                    // and "-1" are skipped for both requests, as in the ranks loop.
                     foreach (var obj in info.topRanks)
                     {
                         if(!obj.facebookId.Equals(String.Empty) && !obj.facebookId.Equals("-1"))
@@ -130,10 +130,10 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
                                 APIMgr.FacebookUser(obj.facebookId);
                             }
 
-                        }
-                        if (!PlayerInfoManager.Instance.PlayerInfo._gateInfo.IsContainsID(obj.facebookId))
-                        {
-                            APIMgr.FacebookImage(obj.facebookId);
+                            if (!PlayerInfoManager.Instance.PlayerInfo._gateInfo.IsContainsID(obj.facebookId))
+                            {
+                                APIMgr.FacebookImage(obj.facebookId);
+                            }
                         }
                     }
                     foreach (var rank in info.ranks)

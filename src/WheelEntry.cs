@@ -302,6 +302,7 @@ public class WheelEntry : AppView
         mIsOffsetSpringStrong = true;
 		mRollAngleSpeed = 450;
 		mAccelate = 0;
+		mSlowAngle = 0;
         // Blocks Stop until the start delay and any start bounce are done.
         mIsDisturb = true;
         // During free spins a MOVE wheel skips the spin and tweens straight from its last resting

@@ -95,20 +95,23 @@ public class WheelItem : AppView
             case "wheel_item_blur":
                 if (id == parentId)
                 {
-                    // Message-driven states bypass ShowState and leave imgType unchanged, so a
-                    // later ShowState with the old value may be skipped wrongly.
+                    // Message-driven states bypass ShowState's early return but record imgType, so
+                    // a later ShowState of another state is not skipped.
+                    imgType = ImgType.Blur;
                     PlayBlur();
                 }
                 break;
             case "wheel_item_black":
                 if (id == parentId)
                 {
+                    imgType = ImgType.Black;
                     PlayBlack();
                 }
                 break;
             case "wheel_item_normal":
                 if (id == parentId)
                 {
+                    imgType = ImgType.Normal;
                     PlayNormal();
                 }
                 break;
@@ -388,13 +391,12 @@ public class WheelItem : AppView
         // on special icons.
         if (mr != null)
         {
-            // _openflash is not cleared here, so a flash set earlier stays on when switching to
-            // highlight.
             mr.material.SetFloat("_stronglight", (0.7f));
             mr.material.SetFloat("_openheightlight", (1));
             mr.material.SetFloat("_openblink", (0));
             mr.material.SetFloat("_openmh", (0));
             mr.material.SetFloat("_openmha", (0));
+            mr.material.SetFloat("_openflash", (0));
         }
     }
 

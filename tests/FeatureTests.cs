@@ -71,6 +71,9 @@ public class FeatureTests
         Assert.True(r.currRecord.totalPays > 0);
         Assert.Equal(0, r.nextRecord.freespinTimes);
         Assert.Empty(r.nextRecord.lockIdList);
+        // A respin table of several symbols flashes each found one at its own reel, the rest -1.
+        r = PlayTests.Machine(7, s => s.paytables.Add(new PayTable { compareType = CompareType.CONTAIN, valueType = Data.ValueType.RESPIN, symbolList = { 1, 2 }, payList = { 2 } })).GetResult(new List<int> { 0, 2, 1 });
+        Assert.Equal(new[] { "0,2,-1", "-1,2,0" }, r.currRecord.hitInfoList.Select(h => string.Join(",", h.flashIcons)));
 
         // Multi lock: an ice wild on a line locks its reel; the locks grow while more land on the
         // line, are freed when none does, and cleared once every reel would be locked.

@@ -225,6 +225,42 @@ public class PlayTests
         Assert.Equal(13, types.Count);
     }
 
+    [Fact]
+    public void ReelItemsLeaveFlashBlurAndTheSlowComboRollAsEachRoundAsks()
+    {
+        ToLobby();
+        Enter(1);
+        // A symbol's look follows each state asked of it, by ShowState or by a reel message.
+        WheelItem item = Object.FindObjectsOfType<WheelItem>().First(w => w.GetID() != 0);
+        Material look = item.GetComponent<MeshRenderer>().material;
+        item.ShowState(WheelItem.ImgType.Flash);
+        item.ShowState(WheelItem.ImgType.Bright);
+        Assert.Equal(0f, look.GetFloat("_openflash"));
+        item.ShowState(WheelItem.ImgType.Normal);
+        foreach (WheelEntry reel in Object.FindObjectsOfType<WheelEntry>())
+        {
+            AppFacade.Instance.SendMessageCommand("wheel_item_blur", reel.ID);
+        }
+        item.ShowState(WheelItem.ImgType.Normal);
+        Assert.Equal(0f, look.GetFloat("_openmh"));
+
+        // The highest combo level slows the third reel over a full turn in every round.
+        DataManager.Instance.GetSection().combos[0].comboLevel = ComboLevel.Height;
+        Force(6, 6, 0);
+        WheelEntry third = Object.FindObjectsOfType<WheelEntry>().Single(w => w.ID == 2);
+        var seconds = new List<float>();
+        for (int i = 0; i < 2; i++)
+        {
+            Press(Ui + "bottom/spin", 0.1f);
+            float start = Time.time;
+            Assert.True(Engine.RunUntil(() => third.IsRoundOver, 30f));
+            seconds.Add(Time.time - start);
+            Engine.Run(5f);
+        }
+        Assert.True(seconds[0] > 3f);
+        Assert.Equal(seconds[0], seconds[1], 0.2f);
+    }
+
     internal static SlotMachine Machine(int gate, System.Action<Section> change = null)
     {
         Section section = JsonUtility.FromJson<Section>(ResourceManager.Instance.LoadSectionConfig("pkg_scene_" + gate, "section_" + gate));

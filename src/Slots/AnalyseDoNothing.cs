@@ -11,7 +11,7 @@ namespace Slots
         /// <summary>
         /// Returns the record unchanged and does not call the base analysis.
         /// </summary>
-        public Record Analyse(Record record, SlotMachine slot)
+        override public Record Analyse(Record record, SlotMachine slot)
         {
             return record;
         }

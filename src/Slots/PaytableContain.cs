@@ -111,7 +111,11 @@ namespace Slots {
 
 				List<int> temp = new List<int>();
 				temp.AddRange(realSymbols);
+				// Lines up with realSymbols: -1 until a position's symbol is found below.
 				List<int> matchtemp = new List<int>();
+				foreach(int symbol in realSymbols){
+					matchtemp.Add(-1);
+				}
 
 				for(int i = 0 ; i < payTable.symbolList.Count ; i++)
 				{
@@ -129,14 +133,8 @@ namespace Slots {
 						if(index != -1){
 							for(int j = 0 ; j < realSymbols.Count ; j++){
 								if(realSymbols[j] == symbol){
-									// This adds one entry per result position for each paytable
-									// symbol, so the list grows by the result count times the
-									// number of found symbols.
-									matchtemp.Add(realSymbolsIndex[index]);
-								}
-								else
-								{
-									matchtemp.Add(-1);
+									// Each copy flashes at its own reel index.
+									matchtemp[j] = realSymbolsIndex[j];
 								}
 							}
 						}

@@ -154,6 +154,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { mValues[name] = value; }
         public void SetColor(string name, Color value) { mValues[name] = value; }
         public void SetTexture(string name, Texture value) { mValues[name] = value; }
+        public float GetFloat(string name) { object v; return mValues.TryGetValue(name, out v) ? (float)v : 0f; }
     }
 
     public class AudioClip : Object

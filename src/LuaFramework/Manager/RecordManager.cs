@@ -73,11 +73,11 @@ namespace LuaFramework.Manager
         public long WinGolds { get { return mRecord.currRecord.totalPays*PlayerInfoManager.Instance.PlayerInfo._gateInfo.GetCurBet() / 10; } }
         public bool IsWinGold { get { return WinGolds > 0; } }
         /// <summary>
-        /// A small win is a positive pay below the section's bigWin threshold. IsBigWin instead
-        /// uses a fixed 80, so the two can overlap or leave a gap.
+        /// A small win is a positive pay below the section's bigWin threshold; a big win is one at
+        /// or above it.
         /// </summary>
         public bool IsLittleWin { get { return mRecord.currRecord.totalPays > 0 && mRecord.currRecord.totalPays < DataMgr.GetSection().bigWin; } }
-        public bool IsBigWin { get { return mRecord.currRecord.totalPays >= 80; } }
+        public bool IsBigWin { get { return mRecord.currRecord.totalPays >= DataMgr.GetSection().bigWin; } }
 
         public bool IsCurrFreespin { get { return mRecord.currRecord.freespinTimes > 0; } }
         public int CurrFreespinTimes { get { return mRecord.currRecord.freespinTimes; } }
@@ -324,12 +324,12 @@ namespace LuaFramework.Manager
         /// </summary>
         public bool GetOffsetDirection(int id)
         {
-            float a = mRecord.currRecord.randomList[id];
-            float b = mRecord.currRecord.originList[id];
+            float a = mRecord.currRecord.randomList[id] * WheelMgr.AnglePerSymbol(id);
+            float b = mRecord.currRecord.originList[id] * WheelMgr.AnglePerSymbol(id);
 
-            // Compares symbol indices against the per-symbol angle. When the gap is larger, b
-            // moves by 360 so the sign of a - b shows the shorter turn. The result is true when
-            // the result index is ahead of the origin.
+            // The indices in degrees are compared against the per-symbol angle. When the gap is
+            // larger, b moves by 360 so the sign of a - b shows the shorter turn. The result is
+            // true when the result index is ahead of the origin.
             if (Mathf.Abs(a - b) > WheelMgr.AnglePerSymbol(id))
             {
                 if (a > b)
