@@ -102,7 +102,7 @@ public class PlayTests
         Engine.Run(3f);
         Assert.Equal(50, Player.Gold);
         Assert.Equal(100, Player.Exp);
-        Assert.True(GameObject.Find("GUI/Camera/UI_Coinsshop") != null || GameRun.Log.Exists(l => l.Contains("UI_Coinsshop")));
+        Assert.NotNull(GameObject.Find("GUI/Camera/UI_Coinsshop"));
     }
 
     internal static WheelManager WheelMgr()

@@ -101,8 +101,7 @@ public class PopupTests
         Assert.Null(GameObject.Find(Grid + "UI_Slider_RateUs(Clone)"));
         Assert.Equal(20000, PlayerInfoManager.Instance.PlayerInfo.Gold);
         Click(Grid + "UI_Slider_Store(Clone)");
-        // The store's recipe belongs to the store issue: until it lands the tap ends at its load.
-        Assert.True(GameObject.Find("GUI/Camera/UI_Coinsshop") != null || GameRun.Log.Contains("Error: 创建新的UINode为空：UI_Coinsshop"));
+        Assert.NotNull(GameObject.Find("GUI/Camera/UI_Coinsshop"));
     }
 
     [Fact]
