@@ -21,6 +21,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Data;
 using LuaFramework;
 using LuaFramework.Manager;
 using ProtoBuf;
@@ -163,7 +164,7 @@ public sealed class GameServer : IDisposable
         {
             tournamentid = round.Id,
             errorCode = 1,
-            statusCode = running ? 2 : 3,
+            statusCode = (int)(running ? TournamentStatus.IN_PROGRESS : TournamentStatus.WAIT_TO_BEGIN),
             left_time = (int)Math.Ceiling(running ? round.End - now : round.End + WaitSeconds - now),
             pool = round.Pool,
         };
@@ -196,7 +197,7 @@ public sealed class GameServer : IDisposable
                 Info = new MailInfo
                 {
                     mailId = "mail" + ++mCount,
-                    type = 1,
+                    type = (int)UIMailboxCell.MailType.MAIL_TYPE_TOURNAMENT,
                     content = "You took the {0} place in the tournament. Here is your reward!",
                     rewardInfo = "{\"tourReward\":\"" + reward + "\",\"rank\":" + p.rank + "}",
                 },
