@@ -41,7 +41,7 @@ public class LevelUpView : AppView, IUIView
 
     public override void OnMessage(IMessage message)
     {
-        string name = (string) message.Name;
+        string name = message.Name;
         object body = message.Body;
 
         switch (name)

@@ -93,7 +93,7 @@ public class WheelLightEntry : AppView
         GameObject prefab = WheelMgr.LoadEffect<GameObject>(effectName, typeof(GameObject));
         if (prefab != null)
         {
-            slot = (GameObject)Instantiate(prefab, transform);
+            slot = Instantiate(prefab, transform);
         }
     }
 }

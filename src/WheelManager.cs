@@ -255,7 +255,7 @@ public class WheelManager : AppView
         if (request == null) yield break;
         yield return StartCoroutine(request);
 
-        GameObject obj = (GameObject)GameObject.Instantiate(request.GetAsset<GameObject>());
+        GameObject obj = GameObject.Instantiate(request.GetAsset<GameObject>());
         obj.transform.localScale = Vector3.one;
         obj.transform.position = Vector3.zero;
         obj.transform.localEulerAngles = Vector3.zero;
