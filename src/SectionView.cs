@@ -103,7 +103,7 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
                     // Daily-mission rank progress is only reported for this status pair. A rank of
                     // zero or below becomes int.MaxValue, so unranked players count as the lowest
                     // rank.
-                    if (info.errorCode == 1 && info.statusCode == 3)
+                    if (info.errorCode == 1 && info.statusCode == (int)Data.TournamentStatus.WAIT_TO_BEGIN)
                     {
                         foreach (var item in info.ranks)
                         {
