@@ -927,8 +927,8 @@ public class WheelEntry : AppView
     /// </summary>
     void GenerateLight()
     {
-	    WheelLightEntry[] wheelAnimatorEntries = this.transform.root.gameObject.GetComponentsInChildren<WheelLightEntry>();
-        foreach (WheelLightEntry entry in wheelAnimatorEntries)
+	    WheelLightEntry[] lightEntries = this.transform.root.gameObject.GetComponentsInChildren<WheelLightEntry>();
+        foreach (WheelLightEntry entry in lightEntries)
         {
             if (entry.ID == mId)
             {
@@ -940,8 +940,8 @@ public class WheelEntry : AppView
 
     void GenerateForeLight()
     {
-        WheelForeLightEntry[] wheelAnimatorEntries = this.transform.root.gameObject.GetComponentsInChildren<WheelForeLightEntry>();
-        foreach (WheelForeLightEntry entry in wheelAnimatorEntries)
+        WheelForeLightEntry[] foreLightEntries = this.transform.root.gameObject.GetComponentsInChildren<WheelForeLightEntry>();
+        foreach (WheelForeLightEntry entry in foreLightEntries)
         {
             if (entry.ID == mId)
             {
@@ -1089,9 +1089,9 @@ public class WheelEntry : AppView
                 // Upward slow roll uses a fixed 720 degrees instead of mSlowTotalAngle and adds
                 // only 1 per frame to mAccelate.
                 float slowAngle = 720f;
-                float ccheck = (mRollAngleSpeed - mAccelate) * Time.deltaTime;
-                mSlowAngle += ccheck;
-                mTransform.Rotate(ccheck, 0, 0);
+                float frameAngle = (mRollAngleSpeed - mAccelate) * Time.deltaTime;
+                mSlowAngle += frameAngle;
+                mTransform.Rotate(frameAngle, 0, 0);
                 if (slowAngle - mSlowAngle < 0.1f)
                 {
                     MusicMgr.StopSoundEffect("pkg_sound_scene/reel_run_fast", false);
