@@ -773,7 +773,7 @@ public class SectionView : AppView, ITimerBehaviour, IUIView
             Tournament.Protocol.Spin info = new Tournament.Protocol.Spin();
             info.tournamentid = PlayerInfoManager.Instance.PlayerInfo._gateInfo.TournamentID;
             info.udid = PlayerInfoManager.Instance.PlayerInfo.Udid;
-            info.win =long.Parse(RecordMgr.WinGolds.ToString());
+            info.win = RecordMgr.WinGolds;
             info.facebookId = PlayerInfoManager.Instance.PlayerInfo._gateInfo.FacebookID;
             NetMgr.SendMessage(info);
         }
