@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Receives the index of the cell that was selected.
 /// </summary>
