@@ -178,13 +178,13 @@ public class MyPigInfo
 	public void AddGold(long gold, long vip)
 	{
 		PlayerInfoManager.Instance.PlayerInfo.AddGold(gold);
-        bool tmp = false;
-		PlayerInfoManager.Instance.PlayerInfo.AddVipPoint(vip, ref tmp);
+        bool isVipUp = false;
+		PlayerInfoManager.Instance.PlayerInfo.AddVipPoint(vip, ref isVipUp);
 		ResetPigGold();
 		mPercentIndex++;
 
 		PlayerInfoManager.Instance.SaveData();
-		if(tmp)
+		if(isVipUp)
 			LuaFramework.Manager.UIManager.Instance.ShowUIOld("UI_Vip_LevelUp", LuaFramework.Manager.UIDepthType.Default, false, null, false);
 	}
 }

@@ -76,12 +76,12 @@ public class PigView : AppView,IUIView
         isClose = true;
         isTap = false;
         isKeep = false;
-        float model = pigInfo.pigCost;
+        float price = pigInfo.pigCost;
         PigValueIsTarget();
         ShowInterface();
         // The value label is shown or hidden by PigValueIsTarget, but its text is set either way.
         value.transform.FindChild("gold").GetComponent<UILabel>().text = "A $" + PlayerInfoManager.Instance.PlayerInfo.mPigInfo.GetDollarShow().ToString();
-        breakNow.transform.FindChild("breaknow").GetComponent<UILabel>().text = "$" + model.ToString();
+        breakNow.transform.FindChild("breaknow").GetComponent<UILabel>().text = "$" + price.ToString();
         LuaFramework.Util.AddClick(closeBtn, this.OnClickEvent, "close");
         LuaFramework.Util.AddClick(changeBtn, this.OnClickEvent, "change");
         LuaFramework.Util.AddClick(breakBtn, this.OnClickEvent, "break");

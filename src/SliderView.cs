@@ -119,7 +119,7 @@ public class SliderView:MonoBehaviour, OWTableViewDelegate
     {
         UISliderCell cell = obj.transform.GetComponent<UISliderCell>();
         
-        // Cell indices appear to be 1-based while the dots are 0-based, hence the minus one.
+        // Cell indices are 1-based while the dots are 0-based, hence the minus one.
         this.ShowIndexPoint(cell.Index - 1);
     }
 
@@ -130,9 +130,9 @@ public class SliderView:MonoBehaviour, OWTableViewDelegate
             for (int i = 0; i < this.mSliderInfo.SliderItemList.Count; i++)
             {
                 GameObject point = LuaFramework.Manager.UIManager.Instance.LoadPrefabSync("PointPrefab");
-                GameObject oj = LuaFramework.Util.AddChild(this.mPointParent, point);
+                GameObject pointObj = LuaFramework.Util.AddChild(this.mPointParent, point);
 
-                this.pointsList.Add(oj);
+                this.pointsList.Add(pointObj);
 
                 // Centres the dots on x = 0. For example, with 3 items and spacing 20 the
                 // positions are -20, 0 and 20.

@@ -41,10 +41,10 @@ public class UICenterCell : OWTableViewCell
 
 	public void InitSliderView(int depth)
 	{
-		SliderView temp = gameObject.GetComponent<SliderView>();
-		if (temp != null)
+		SliderView sliderView = gameObject.GetComponent<SliderView>();
+		if (sliderView != null)
 		{
-			temp.Init(depth);
+			sliderView.Init(depth);
 		}
 	}
 

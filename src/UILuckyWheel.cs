@@ -41,9 +41,9 @@ public class UILuckyWheel : MonoBehaviour
 			return;
 		if (GUI.Button(new Rect(0, 0, 50, 50), "1"))
 		{
-			for(int a = 0; a < 20;a++)
+			for(int i = 0; i < 20;i++)
 			{
-				mLabelList[a].text = a.ToString();
+				mLabelList[i].text = i.ToString();
 			}
 			Init(0,null);
 			PlayScroll();
