@@ -282,7 +282,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             // gives 1 - 3000/3600 ≈ 0.17.
             int time = (int) ((this._hourTime / 1000) - (elapsed / 1000L));
             this._ui._labelHourCollect.text = Util.GetSecondStringToMinute(time);
-            this._ui._hourCollectProgress.value = 1f - (((float) time) / 3600f);
+            this._ui._hourCollectProgress.value = 1f - (time / 3600f);
             // Runs again in one second to tick the countdown. This keeps running while the bonus
             // is not ready.
             base.StartCoroutine(this.CheckHoursShow());
@@ -507,7 +507,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
                 long expByLevel = DataMgr.GetExpByLevel(PlayerInfoManager.Instance.PlayerInfo.Level);
                 // Fraction of the level's experience. An experience total of 0 for the level
                 // divides by zero.
-                float progress = (1f * PlayerInfoManager.Instance.PlayerInfo.Exp) / ((float) expByLevel);
+                float progress = (1f * PlayerInfoManager.Instance.PlayerInfo.Exp) / expByLevel;
                 this._ui._progressLevel.value = progress;
                 break;
             }

@@ -277,7 +277,7 @@ public class DailyMissionView : AppView, IUIView, OWTableViewDelegate
 
     public override void OnMessage(IMessage message)
     {
-        string name = (string)message.Name;
+        string name = message.Name;
         object body = message.Body;
 
         switch (name)

@@ -89,7 +89,7 @@ public class SetView : AppView, IUIView
         {
             string fbId = PlayerInfoManager.Instance.PlayerInfo._gateInfo.FacebookID;
 
-            this.facebookHead.transform.GetComponent<UITexture>().mainTexture = (Texture)PlayerInfoManager.Instance.PlayerInfo._gateInfo.GetTextureById(fbId);
+            this.facebookHead.transform.GetComponent<UITexture>().mainTexture = PlayerInfoManager.Instance.PlayerInfo._gateInfo.GetTextureById(fbId);
             facebookId.transform.GetComponent<UILabel>().text = fbId;
         }
 
