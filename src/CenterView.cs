@@ -68,9 +68,9 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
                 GameObject prefab = this.FindPreloadPrefab("UI_Center_Cell_Slider");
                 GameObject cellObj = Util.AddChild(this._ui._table._uiTable.gameObject, prefab);
                 cellObj.SetActive(true);
-                UICenterCell component = cellObj.GetComponent<UICenterCell>();
-                component.InitSliderView(table._uiPanel.depth);
-                return component;
+                UICenterCell sliderCell = cellObj.GetComponent<UICenterCell>();
+                sliderCell.InitSliderView(table._uiPanel.depth);
+                return sliderCell;
             }
             if (index - 1 < this._gateList.Count)
             {
@@ -595,26 +595,26 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             yield break;
         }
         yield return base.StartCoroutine(request);
-        GameObject tempObj = UnityEngine.Object.Instantiate<GameObject>(request.GetAsset<GameObject>());
-        tempObj.transform.parent = this._ui.mPanelOnGold.transform;
-        tempObj.transform.localScale = Vector3.one;
-        tempObj.transform.localPosition = Vector3.zero;
-        tempObj.transform.localEulerAngles = Vector3.zero;
-        tempObj.SetActive(true);
-        EffectGoldCollectManager sc = tempObj.GetComponent<EffectGoldCollectManager>();
-        if (sc == null)
+        GameObject collectEffect = UnityEngine.Object.Instantiate<GameObject>(request.GetAsset<GameObject>());
+        collectEffect.transform.parent = this._ui.mPanelOnGold.transform;
+        collectEffect.transform.localScale = Vector3.one;
+        collectEffect.transform.localPosition = Vector3.zero;
+        collectEffect.transform.localEulerAngles = Vector3.zero;
+        collectEffect.SetActive(true);
+        EffectGoldCollectManager collectManager = collectEffect.GetComponent<EffectGoldCollectManager>();
+        if (collectManager == null)
         {
-            sc = tempObj.AddComponent<EffectGoldCollectManager>();
+            collectManager = collectEffect.AddComponent<EffectGoldCollectManager>();
         }
-        sc.Init(this._ui.mGoldStartPos, this._ui.mGoldEndPos, this._ui.mPanelOnGold, null);
-        sc.Show();
+        collectManager.Init(this._ui.mGoldStartPos, this._ui.mGoldEndPos, this._ui.mPanelOnGold, null);
+        collectManager.Show();
         // Resetting the flag lets the next ShowGoldHitEffect add the hourly bonus once.
         this.mIsFirstGoldHit = false;
-        yield return new WaitForSeconds(sc.GetPlayTime());
+        yield return new WaitForSeconds(collectManager.GetPlayTime());
         this.ShowGoldHitEffect();
         // Waits two more seconds after the effect's play time before destroying it.
         yield return new WaitForSeconds(2f);
-        UnityEngine.Object.Destroy(tempObj);
+        UnityEngine.Object.Destroy(collectEffect);
     }
 
     private IEnumerator ShowGoldReadyEffect()
