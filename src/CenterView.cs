@@ -68,9 +68,9 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
                 GameObject prefab = this.FindPreloadPrefab("UI_Center_Cell_Slider");
                 GameObject cellObj = Util.AddChild(this._ui._table._uiTable.gameObject, prefab);
                 cellObj.SetActive(true);
-                UICenterCell component = cellObj.GetComponent<UICenterCell>();
-                component.InitSliderView(table._uiPanel.depth);
-                return component;
+                UICenterCell sliderCell = cellObj.GetComponent<UICenterCell>();
+                sliderCell.InitSliderView(table._uiPanel.depth);
+                return sliderCell;
             }
             if (index - 1 < this._gateList.Count)
             {
@@ -282,7 +282,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             // gives 1 - 3000/3600 ≈ 0.17.
             int time = (int) ((this._hourTime / 1000) - (elapsed / 1000L));
             this._ui._labelHourCollect.text = Util.GetSecondStringToMinute(time);
-            this._ui._hourCollectProgress.value = 1f - (((float) time) / 3600f);
+            this._ui._hourCollectProgress.value = 1f - (time / 3600f);
             // Runs again in one second to tick the countdown. This keeps running while the bonus
             // is not ready.
             base.StartCoroutine(this.CheckHoursShow());
@@ -507,7 +507,7 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
                 long expByLevel = DataMgr.GetExpByLevel(PlayerInfoManager.Instance.PlayerInfo.Level);
                 // Fraction of the level's experience. An experience total of 0 for the level
                 // divides by zero.
-                float progress = (1f * PlayerInfoManager.Instance.PlayerInfo.Exp) / ((float) expByLevel);
+                float progress = (1f * PlayerInfoManager.Instance.PlayerInfo.Exp) / expByLevel;
                 this._ui._progressLevel.value = progress;
                 break;
             }
@@ -595,26 +595,26 @@ public class CenterView : AppView, IUIView, OWTableViewDelegate
             yield break;
         }
         yield return base.StartCoroutine(request);
-        GameObject tempObj = UnityEngine.Object.Instantiate<GameObject>(request.GetAsset<GameObject>());
-        tempObj.transform.parent = this._ui.mPanelOnGold.transform;
-        tempObj.transform.localScale = Vector3.one;
-        tempObj.transform.localPosition = Vector3.zero;
-        tempObj.transform.localEulerAngles = Vector3.zero;
-        tempObj.SetActive(true);
-        EffectGoldCollectManager sc = tempObj.GetComponent<EffectGoldCollectManager>();
-        if (sc == null)
+        GameObject collectEffect = UnityEngine.Object.Instantiate<GameObject>(request.GetAsset<GameObject>());
+        collectEffect.transform.parent = this._ui.mPanelOnGold.transform;
+        collectEffect.transform.localScale = Vector3.one;
+        collectEffect.transform.localPosition = Vector3.zero;
+        collectEffect.transform.localEulerAngles = Vector3.zero;
+        collectEffect.SetActive(true);
+        EffectGoldCollectManager collectManager = collectEffect.GetComponent<EffectGoldCollectManager>();
+        if (collectManager == null)
         {
-            sc = tempObj.AddComponent<EffectGoldCollectManager>();
+            collectManager = collectEffect.AddComponent<EffectGoldCollectManager>();
         }
-        sc.Init(this._ui.mGoldStartPos, this._ui.mGoldEndPos, this._ui.mPanelOnGold, null);
-        sc.Show();
+        collectManager.Init(this._ui.mGoldStartPos, this._ui.mGoldEndPos, this._ui.mPanelOnGold, null);
+        collectManager.Show();
         // Resetting the flag lets the next ShowGoldHitEffect add the hourly bonus once.
         this.mIsFirstGoldHit = false;
-        yield return new WaitForSeconds(sc.GetPlayTime());
+        yield return new WaitForSeconds(collectManager.GetPlayTime());
         this.ShowGoldHitEffect();
         // Waits two more seconds after the effect's play time before destroying it.
         yield return new WaitForSeconds(2f);
-        UnityEngine.Object.Destroy(tempObj);
+        UnityEngine.Object.Destroy(collectEffect);
     }
 
     private IEnumerator ShowGoldReadyEffect()
