@@ -8,7 +8,7 @@ namespace Data {
         public string scene;
         public int hourBonus;
         /// <summary>
-        /// The comment says this is the bet multiplier, and it is stored as an int.
+        /// The bet multiplier, stored as an int.
         /// </summary>
         public int betRatio;//下注倍率
     }
