@@ -46,10 +46,10 @@ public class Fps : MonoBehaviour
 	void OnGUI()
 	{
 		// A new style is built on every OnGUI call, which runs several times per frame.
-		GUIStyle bb = new GUIStyle();
-		bb.normal.background = null;    //这是设置背景填充的  
-		bb.normal.textColor= new Color(0.8f,0.6f,0.0f);   //设置字体颜色的  
-		bb.fontSize = 28;       //当然，这是字体大小  
-		GUI.Label(new Rect(20, Screen.height * 0.125f, 100, 100), "FPS: " + m_showFps, bb);
+		GUIStyle style = new GUIStyle();
+		style.normal.background = null;    //这是设置背景填充的  
+		style.normal.textColor= new Color(0.8f,0.6f,0.0f);   //设置字体颜色的  
+		style.fontSize = 28;       //当然，这是字体大小  
+		GUI.Label(new Rect(20, Screen.height * 0.125f, 100, 100), "FPS: " + m_showFps, style);
 	}
 }
