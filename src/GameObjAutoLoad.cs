@@ -41,10 +41,10 @@ public class GameObjAutoLoad : AutoLoadBase
 
     void Load()
     {
-        StartCoroutine(LoadTexture(mPath));
+        StartCoroutine(LoadPrefab(mPath));
     }
 
-    IEnumerator LoadTexture(string path)
+    IEnumerator LoadPrefab(string path)
     {
         // After one load has finished, later calls do nothing, even when StartLoad(path) passes a
         // new path.
