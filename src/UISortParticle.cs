@@ -38,7 +38,7 @@ public class UISortParticle : MonoBehaviour
         }
     }
 
-    private void onQueueChange(int obj)
+    private void onQueueChange(int queue)
     {
         AdjustPanelRenderQueue();
     }
