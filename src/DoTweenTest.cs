@@ -11,7 +11,7 @@ public class DoTweenTest : MonoBehaviour
 		private string fadeOut = "1";
 		private string easeType = "1";
 		private string elasticity = "1";
-		private bool isTrue = true;
+		private bool isReady = true;
 		void OnGUI ()
 		{
 				GUILayout.Label ("Duration(float):");
@@ -25,7 +25,7 @@ public class DoTweenTest : MonoBehaviour
 				GUILayout.Label ("elasticity(float 0-1):");
 				elasticity = GUILayout.TextField (elasticity);
 				if (GUILayout.Button ("开始测试")) {
-						if (!isTrue) {
+						if (!isReady) {
 								return;
 						}
 						float du = float.Parse (duration);
@@ -41,13 +41,13 @@ public class DoTweenTest : MonoBehaviour
                         DG.Tweening.Tweener t = ShortcutExtensions.DOPunchRotation (Target, strength,du,vi,el);
                         TweenSettingsExtensions.SetEase(t, (Ease)int.Parse (easeType));
                         // Cleared once every field has parsed, so bad text leaves the button working.
-                        isTrue = false;
+                        isReady = false;
                         TweenSettingsExtensions.OnComplete(t, callBack);
 
 		
 				}
 		}
 		void callBack(){
-			isTrue = true;
+			isReady = true;
 		}
 }
