@@ -1,5 +1,6 @@
 using UnityEngine;
 using LuaFramework;
+using Data;
 
 /// <summary>
 /// Debug panel that feeds daily-mission progress to the Lua DailyMissionManager without playing.
@@ -20,54 +21,53 @@ public class Test2 : MonoBehaviour {
     void OnGUI()
     {
 
-        // Each button calls Lua Update(type, value). The first number follows
-        // Data.DailyMissionType (1 to 7). The second is a count, a machine number or a rank.
+        // Each button calls Lua Update(type, value). The second is a count, a machine number or a rank.
         if (GUILayout.Button("收集一次每日登录"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 1, 1);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.GetDailyBonus, 1);
         }
 
         if (GUILayout.Button("收集一次小时金币"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 2, 1);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.GetHourBonus, 1);
         }
         if (GUILayout.Button("玩老虎机1"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 3, 1);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.PlayDifferentLevel, 1);
         }
         if (GUILayout.Button("玩老虎机2"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 3, 2);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.PlayDifferentLevel, 2);
         }
         if (GUILayout.Button("玩老虎机3"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 3, 3);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.PlayDifferentLevel, 3);
         }
         if (GUILayout.Button("玩老虎机4"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 3, 4);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.PlayDifferentLevel, 4);
         }
         if (GUILayout.Button("获得一次BIG WIN"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 4, 1);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.GetBigWin, 1);
         }
         if (GUILayout.Button("Spin 50 次"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 5, 50);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.Spin, 50);
         }
         // The rank is 80 here, which falls outside the top 50. The next button sends 10, which
         // falls inside it.
         if (GUILayout.Button("进入锦标赛后50"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 6, 80);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.TournamentRank, 80);
         }
         if (GUILayout.Button("进入锦标赛前50"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 6, 10);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.TournamentRank, 10);
         }
         if (GUILayout.Button("购买金币"))
         {
-            Util.CallMethod("DailyMissionManager", "Update", 7, 1);
+            Util.CallMethod("DailyMissionManager", "Update", (int)DailyMissionType.Buy, 1);
         }
     }
 }
