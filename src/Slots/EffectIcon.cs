@@ -25,7 +25,7 @@ namespace Slots{
 		public override void Reset(){
 			base.Reset();
 
-			state.SetState(1);
+			state.SetState((short)State.BEGIN);
 		}
 
 		internal override bool StateChange(short state)
