@@ -40,7 +40,7 @@ namespace Slots
 				if (record.nextRecord.freespinTimes == record.generateRecord.freespinIdx && record.generateRecord.isGiveFreespin)
 				{
 					//生成免费游戏的轮盘结果
-					int idx = Random.Range(0,(int)slot.GetSection().freespinPaytable.Count);
+					int idx = Random.Range(0,slot.GetSection().freespinPaytable.Count);
 					int id = slot.GetSection().freespinPaytable[idx];
 					PayTable pt = null;
 					// If no paytable carries the chosen id, pt stays null and the compareType
