@@ -18,8 +18,8 @@ namespace Slots
         {
             record = base.Analyse(record, slot);
             
-            int bonusNum = slot.GetSection().wheels.wheelList.Count;
-            for (int i = 0; i < bonusNum; ++i)
+            int wheelCount = slot.GetSection().wheels.wheelList.Count;
+            for (int i = 0; i < wheelCount; ++i)
             {
                 Wheel wheel = slot.GetSection().wheels.wheelList[i];
                 if (wheel.wheelType == WheelType.BONUS)

@@ -28,10 +28,10 @@ namespace Slots
 				Symbol symbol = slot.GetSection().symbols[list[record.generateRecord.randomList[i]]];
 				if (symbol.isReplace)
 				{
-					int sibling = Util.GetSpinResultByWeight(symbol.replaceList.spinRate);
-					if (sibling != -1)
+					int replaceIndex = Util.GetSpinResultByWeight(symbol.replaceList.spinRate);
+					if (replaceIndex != -1)
 					{
-						int index = list.IndexOf(symbol.replaceList.spinList[sibling]);
+						int index = list.IndexOf(symbol.replaceList.spinList[replaceIndex]);
 						if (index != -1)
 						{
 							arrayResult[i] = index;

@@ -30,10 +30,10 @@ namespace Slots
 				return record;
 			}
 			List<int> without = slot.GetSection().withoutTable;
-			foreach (PayLine run in slot.GetSection().payLines)
+			foreach (PayLine line in slot.GetSection().payLines)
 			{
-				List<int> lineIdx = GetSymbolIndexByLine(run, record.generateRecord.originList, slot.GetSection());
-				List<int> lineResult = GetSymbolResultByLine(run, record.generateRecord.originList, slot.GetSection());
+				List<int> lineIdx = GetSymbolIndexByLine(line, record.generateRecord.originList, slot.GetSection());
+				List<int> lineResult = GetSymbolResultByLine(line, record.generateRecord.originList, slot.GetSection());
 				foreach (PayTable table in slot.GetSection().paytables)
 				{
 					if (without.Contains(table.id))

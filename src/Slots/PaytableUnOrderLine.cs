@@ -24,7 +24,7 @@ namespace Slots{
 
 				paytableResult.isMatch = false;
 
-				int firstShow = 0;
+				int runLength = 0;
 
 				List<int> matchtemp = new List<int>();
 
@@ -39,7 +39,7 @@ namespace Slots{
 						if(payTable.useMultipier > 0){
 							multiplier = multiplier * rSymbol.multiplier;
 						}
-						firstShow++;
+						runLength++;
 					}
 					else
 					{
@@ -50,11 +50,11 @@ namespace Slots{
 
 				// Pays are indexed by run length minus one, for example 3 in a row reads
 				// payList[2]; a zero entry means that length does not pay.
-				if(firstShow > 0 && payTable.payList[firstShow-1] > 0){
+				if(runLength > 0 && payTable.payList[runLength-1] > 0){
 					paytableResult.isMatch = true;
 					paytableResult.flashIcons = matchtemp;
 					paytableResult.isPaytable = true;
-					paytableResult.pays = payTable.payList[firstShow-1] * multiplier;
+					paytableResult.pays = payTable.payList[runLength-1] * multiplier;
 				}
 			}
 		}
