@@ -22,7 +22,7 @@ namespace Slots{
 		/// <summary>
 		/// Set once the object is destroyed so Update stops calling into a torn-down state.
 		/// </summary>
-		bool dirty = false;
+		bool destroyed = false;
 		bool beginLoaded = false;
 		protected bool isBeginShow = false;
 		protected bool isMoveShow = false;
@@ -40,7 +40,7 @@ namespace Slots{
 		}
 
 		void Update () {
-			if(dirty){ return;}
+			if(destroyed){ return;}
 			// State 0 means inactive, so a pooled effect that is idle costs nothing per frame.
 			if(state.CurState() == 0){ return;}
 
@@ -48,7 +48,7 @@ namespace Slots{
 		}
 
 		void OnDestroy(){ 
-			dirty = true;
+			destroyed = true;
 		}
 
 		internal virtual void Init()
