@@ -213,10 +213,10 @@ namespace LuaFramework.Manager
             }
 
             string infile = apkResPath + "section.version";
-            string outfile1 = dataPath + "section.version";
-            if (File.Exists(outfile1))
+            string versionFile = dataPath + "section.version";
+            if (File.Exists(versionFile))
             {
-                File.Delete(outfile1);
+                File.Delete(versionFile);
             }
 
             string message = "Extracting";
@@ -230,17 +230,17 @@ namespace LuaFramework.Manager
                 yield return www;
                 if (www.isDone)
                 {
-                    File.WriteAllBytes(outfile1, www.bytes);
+                    File.WriteAllBytes(versionFile, www.bytes);
                 }
                 yield return null;
                 www.Dispose();
             }
             else 
             {
-                File.Copy(infile, outfile1, true);
+                File.Copy(infile, versionFile, true);
             }
             yield return new WaitForEndOfFrame();
-            mCurVersionInfo = JsonUtility.FromJson<MyVersionInfo>(File.ReadAllText(outfile1));
+            mCurVersionInfo = JsonUtility.FromJson<MyVersionInfo>(File.ReadAllText(versionFile));
             for (int i = 0; i < mCurVersionInfo.mList.Count; i++) {
                 MyVersionItem item = mCurVersionInfo.mList[i];
 
@@ -253,8 +253,8 @@ namespace LuaFramework.Manager
                 {
                     WWW www = new WWW(infile);
                     yield return www;
-                    string tt = www.error;
-                    if (!string.IsNullOrEmpty(tt))
+                    string error = www.error;
+                    if (!string.IsNullOrEmpty(error))
                     {
                         www.Dispose();
                         continue;
@@ -730,7 +730,7 @@ namespace LuaFramework.Manager
             AssetBundleLoadAssetOperation request = AssetBundleManager.Instance.LoadAssetAsync(assetBundleName, assetName, typeof(GameObject));
             if (request == null) yield break;
             yield return StartCoroutine(request);
-            var obj = GameObject.Instantiate(request.GetAsset<GameObject>())as GameObject;
+            var obj = GameObject.Instantiate(request.GetAsset<GameObject>());
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localEulerAngles = Vector3.zero;
             obj.transform.localScale = Vector3.one;
@@ -762,8 +762,7 @@ namespace LuaFramework.Manager
 
         public Shader FindShaderWithName(string name)
         {
-            Shader shader = Shader.Find(name);
-            return shader;
+            return Shader.Find(name);
         }
 
         public Texture2D LoadAssetTex(string abName, string assetName)
