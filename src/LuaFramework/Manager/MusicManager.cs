@@ -231,14 +231,14 @@ namespace LuaFramework.Manager
             DontDestroyOnLoad(go);
             go.transform.parent = transform;
             go.transform.localPosition = Vector3.zero;
-            AudioSource temp = (AudioSource)go.AddComponent(typeof(AudioSource));
+            AudioSource source = (AudioSource)go.AddComponent(typeof(AudioSource));
             // Fully 3D, positioned at this manager's transform.
-            temp.spatialBlend = 1.0f;
-            temp.volume = 1.0f;
+            source.spatialBlend = 1.0f;
+            source.volume = 1.0f;
 
             MySoundObj obj = new MySoundObj();
             obj.mSoundName = name;
-            obj.mAudioSource = temp;
+            obj.mAudioSource = source;
             mSoundObjList.Add(obj);
 
             return obj;

@@ -324,25 +324,25 @@ namespace LuaFramework.Manager
         /// </summary>
         public bool GetOffsetDirection(int id)
         {
-            float a = mRecord.currRecord.randomList[id] * WheelMgr.AnglePerSymbol(id);
-            float b = mRecord.currRecord.originList[id] * WheelMgr.AnglePerSymbol(id);
+            float resultAngle = mRecord.currRecord.randomList[id] * WheelMgr.AnglePerSymbol(id);
+            float originAngle = mRecord.currRecord.originList[id] * WheelMgr.AnglePerSymbol(id);
 
             // The indices in degrees are compared against the per-symbol angle. When the gap is
-            // larger, b moves by 360 so the sign of a - b shows the shorter turn. The result is
-            // true when the result index is ahead of the origin.
-            if (Mathf.Abs(a - b) > WheelMgr.AnglePerSymbol(id))
+            // larger, originAngle moves by 360 so the sign of the difference shows the shorter turn.
+            // The result is true when the result index is ahead of the origin.
+            if (Mathf.Abs(resultAngle - originAngle) > WheelMgr.AnglePerSymbol(id))
             {
-                if (a > b)
+                if (resultAngle > originAngle)
                 {
-                    b += 360;
+                    originAngle += 360;
                 }
                 else
                 {
-                    b -= 360;
+                    originAngle -= 360;
                 }
             }
 
-            return (a - b) > 0;
+            return (resultAngle - originAngle) > 0;
         }
 
         public bool GetOffsetSpringStrong()

@@ -409,7 +409,7 @@ namespace LuaFramework.Manager
             foreach (var item in arrPanels)
             {
                 // Panels at depth 100 or above are neither renumbered nor counted.
-                if (item.depth >= 100)
+                if (item.depth >= (int)UIDepthType.Default_Max)
                 {
                     continue;
                 }
