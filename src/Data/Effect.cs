@@ -2,8 +2,7 @@ using System;
 
 namespace Data {
     /// <summary>
-    /// This Data.PrefabName is a different type from the global PrefabName, so which one a file
-    /// gets depends on its using directives.
+    /// The shader names used to build a wheel.
     /// </summary>
     [Serializable]
     public class ShaderName{
