@@ -4,13 +4,13 @@ using System.Text;
 
 public class AES
 {	
-	private static byte [] _key1 = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }; 
+	private static byte [] _iv = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }; 
 	
 	public static string AESEncrypt( string plainText, string strKey) { 
 		SymmetricAlgorithm mCSP = new RijndaelManaged(); 
 		byte[] toEncryptArray = Encoding.UTF8.GetBytes(plainText);
 		mCSP.Key = Encoding.UTF8.GetBytes(strKey); 
-		mCSP.IV = _key1; 
+		mCSP.IV = _iv; 
 		MemoryStream ms = new MemoryStream ();
 		CryptoStream cs = new CryptoStream(ms, mCSP.CreateEncryptor(), CryptoStreamMode.Write);
 		cs.Write(toEncryptArray, 0, toEncryptArray.Length);
@@ -27,7 +27,7 @@ public class AES
 		byte[] inputByteArray = System.Convert.FromBase64String(encryptString);
 		SymmetricAlgorithm mCSP = new RijndaelManaged ();  
 		mCSP.Key = Encoding.UTF8.GetBytes(strKey); 
-		mCSP.IV = _key1; 
+		mCSP.IV = _iv; 
 		byte[] ret = new byte[inputByteArray.Length]; 
 		
 		MemoryStream ms = new MemoryStream (inputByteArray);  
@@ -46,8 +46,7 @@ public class AES
 		for(int i = 0;i < count;i ++){
 			toDestory[i] = ret[i];
 		}
-		string ss = Encoding.UTF8.GetString(toDestory); 
-		return ss;
+		return Encoding.UTF8.GetString(toDestory); 
 		
 	} 
 }
